@@ -30,6 +30,7 @@ public RVAreaPanel() {
   deselectedButtonColor = btnName.BackColor;
 
   btnName.Size = new Size(115,20);
+  btnName.Font = new Font("Arial", 7); // Mono draws no text of its default font in a 20 pixel button
   btnName.ForeColor = Color.Black;
   btnName.Text = "";
   btnName.Dock = DockStyle.Top;

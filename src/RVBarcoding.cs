@@ -64,7 +64,7 @@ namespace SELTANIA.RReportVB {
 				o.WriteLine("LEFTMARG="+rObject.barcode.BarleftMargin);
 				o.WriteLine("TOPMARGI="+rObject.barcode.BartopMargin);
 				
-				o.WriteLine("BARCOLOR="+rObject.barcode.BarForeColor);
+				o.WriteLine("BARCOLOR="+colorTostring(rObject.barcode.BarForeColor));
 				o.WriteLine("FONTC   ="+colorTostring(rObject.barcode.BarFontColor));
 				o.WriteLine("BACKC   ="+colorTostring(rObject.barcode.BarBackColor));
 				if(rObject.barcode.BarTextOnTop) o.WriteLine("TEXTTOP ="+"Y");
@@ -117,7 +117,7 @@ namespace SELTANIA.RReportVB {
 		public void   setPropBarcode_X(int v) { rObject.barcode.Xsize = v;}
 		public void   setPropBarcode_I(int v) { rObject.barcode.Isize = v;}
 		public void   setPropBarcode_N(int v) { rObject.barcode.Nsize = v;}
-		public void   setPropBarcode_H(int  v) { rObject.barcode.Hsize =v;}
+		public void   setPropBarcode_H(double  v) { rObject.barcode.Hsize =v;}
 		//Type 
 		public string[] getListType() {
 			return barTypes;

@@ -34,11 +34,11 @@ namespace SELTANIA.RReportVB {
 				if (this.getPropValue()) value = "1"; else value="0";
 				o.WriteLine("VALUE   ="+value);
 				o.WriteLine("HTMLTRUE="+rObject.imageHTMLTrue);
-				o.WriteLine("HTMLFALS="+rObject.imageHTMLFalse+value);
+				o.WriteLine("HTMLFALS="+rObject.imageHTMLFalse);
 				if (rObject.getTrueImage()!=null)
 					o.WriteLine("IMAGTRUE="+rObject.getTrueImage().getUrlLocation());
 				if (rObject.getFalseImage()!=null)
-					o.WriteLine("IMAGFALS="+rObject.getFalseImage().getUrlLocation()+value);
+					o.WriteLine("IMAGFALS="+rObject.getFalseImage().getUrlLocation());
 				
 			} catch (Exception ex){
 				Console.WriteLine("Error exporting RVCheck "+robject.name+" "+ex.Message);

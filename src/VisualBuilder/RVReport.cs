@@ -278,7 +278,7 @@ namespace SELTANIA.RReportVB
 			//**********************
 			//*** NEW REPORT *******
 			//**********************
-			wDir =  Directory.GetCurrentDirectory()+"\\";
+			wDir =  Directory.GetCurrentDirectory()+Path.DirectorySeparatorChar;
 			newReport(false);
 			report.setObjectListener(this);
 			mainWindow = this;
@@ -686,7 +686,7 @@ namespace SELTANIA.RReportVB
 			if (currentFileName.Length == 0)
 				itemSaveAs_Click (null, null);
 			else
-				exportFile(currentDirName + "\\" + currentFileName);
+				exportFile(Path.Combine(currentDirName, currentFileName));
 		}
 		
 				private void itemSaveAs_Click(object sender, EventArgs e) //event from the popup menu
@@ -1182,6 +1182,7 @@ namespace SELTANIA.RReportVB
 					removeAfter = true;
 				}
 
+			bool printingDisabled = rep.isPrintingDisabled();
 			if (!preview && !print)
 			rep.disablePrinting(true);
 
@@ -1216,6 +1217,7 @@ namespace SELTANIA.RReportVB
 				}
 			}
 			rep.endReport();
+			rep.disablePrinting(printingDisabled);
 
 			this.Cursor = Cursors.Default;
 			if (preview)
