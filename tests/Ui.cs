@@ -4,6 +4,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using SELTANIA.RReportVB;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /** answers the program's message boxes as a user would, and starts the designer behind the evaluation prompt **/
 static class Ui
 {
@@ -39,6 +41,53 @@ static class Ui
 		return new RVReport();
 	}
 
+	public static RVAreaPanel area(RVReport w, string name)
+	{
+		foreach (RVAreaPanel a in (SELTANIA.RReport.Vector) field(w, "areas"))
+			if (a.getPropName() == name) return a;
+		return null;
+	}
+
+	/** chooses the tool of class cls in the toolbar and clicks at x,y in the area **/
+	public static RVObject place(RVReport w, string areaName, string cls, int x, int y)
+	{
+		ToolBar tb = (ToolBar) field(w, "toolbar");
+		foreach (ToolBarButton b in tb.Buttons)
+			if (b is RToolBarButton && ((RToolBarButton) b).UserData == cls)
+				call(w, "toolbar_actionPerformed", tb, new ToolBarButtonClickEventArgs(b));
+		RVArea a = area(w, areaName).area;
+		int before = a.objects.size();
+		call(a, "mouseDown", a, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+		return a.objects.size() > before ? (RVObject) a.objects.elementAt(a.objects.size() - 1) : null;
+	}
+
+	/** the Properties window's editor of property name for object o **/
+	public static Control prop(object o, string name)
+	{
+		RVObject.propertiesF.setObject(o);
+		foreach (Control c in ((Panel) field(RVObject.propertiesF, "fieldsArea")).Controls)
+			if (c.Name == name && !(c is Label)) return c;
+		return null;
+	}
+
+	/** changes the editor of property name for object o, and leaves it **/
+	public static void edit(object o, string name, Action<Control> change)
+	{
+		Control c = prop(o, name);
+		change(c);
+		RVObject.propertiesF.RFieldChanged(c, name);
+	}
+
+	public static void type(object o, string name, string text)
+	{
+		edit(o, name, c => c.Text = text);
+	}
+
+	public static void mouse(object o, string handler, int x, int y)
+	{
+		call(o, handler, o, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+	}
+
 	public static object field(object o, string name)
 	{
 		for (Type t = o.GetType(); t != null; t = t.BaseType)
@@ -51,6 +100,10 @@ static class Ui
 
 	public static object call(object o, string name, params object[] args)
 	{
-		return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
+		for (Type t = o.GetType(); ; t = t.BaseType)
+		{
+			MethodInfo m = t.GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+			if (m != null) return m.Invoke(o, args);
+		}
 	}
 }
