@@ -25,8 +25,11 @@ static class Ui
 				{
 					FieldInfo t = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 					messages.Add(t == null ? f.Text : (string) t.GetValue(f));
+					Button ok = null;
 					foreach (Control c in f.Controls)
-						if (c is Button && c.Text.Replace("&", "") == answer) { ((Button) c).PerformClick(); return; }
+						if (c is Button && (ok == null || c.Text.Replace("&", "") == answer)) ok = (Button) c;
+					ok.PerformClick();
+					return;
 				}
 		};
 		timer.Start();

@@ -576,7 +576,7 @@ namespace SELTANIA.RReportVB
 		{
 			rap.area.report = this;
 			rap.setPropHeight(height);
-			rap.Size = new System.Drawing.Size (getReportWidthPixels(),height*report.getResolution());
+			rap.Size = new System.Drawing.Size (getReportWidthPixels(),20+height*report.getResolution());
 			if (before == null)
 				areas.addElement(rap);
 			else

@@ -1,0 +1,39 @@
+using System;
+using System.Windows.Forms;
+using SELTANIA.RReportVB;
+using Xunit;
+
+public class SettingsTest
+{
+	[Fact]
+	public void gridSnapsDraggedObjectsAndSettingsSurviveRestart()
+	{
+		RVReport w = Ui.designer();
+		((TextBox) Ui.field(w.settingsForm, "txtGrid")).Text = "0.5";
+		((CheckBox) Ui.field(w.settingsForm, "chkAlign")).Checked = true;
+		((TextBox) Ui.field(w.settingsForm, "txtBrowser")).Text = "true";
+		Ui.call(w.settingsForm, "btnOK_actionPerformed", null, EventArgs.Empty);
+		Ui.area(w, "Detail").area.Refresh();
+		RVObject o = Ui.place(w, "Detail", "RVRectangle", 20, 20);
+		Assert.Equal(new double[] {14, 14}, new[] {o.xpixels, o.ypixels});
+		Ui.mouse(o, "mouseDown", 2, 2);
+		Ui.mouse(o, "mouseMoved", 20, 10);
+		Ui.mouse(o, "mouseUp", 20, 10);
+		Assert.Equal(new double[] {28, 14}, new[] {o.xpixels, o.ypixels});
+		Ui.answer = "No";
+		w.Close();
+		Assert.True(w.Visible);
+		Ui.answer = "Yes";
+		w.Close();
+		Assert.Contains("Do you want to exit?", Ui.messages);
+		RVReport w2 = Ui.designer();
+		Assert.Equal(new object[] {0.5, true, "true"}, new object[] {w2.settingsForm.getGrid(), w2.settingsForm.getAlignToGrid(), w2.settingsForm.browser});
+		((CheckBox) Ui.field(w2.settingsForm, "chkAlign")).Checked = false;
+		((TextBox) Ui.field(w2.settingsForm, "txtGrid")).Text = "0";
+		((TextBox) Ui.field(w2.settingsForm, "txtBrowser")).Text = "";
+		Ui.call(w2.settingsForm, "btnOK_actionPerformed", null, EventArgs.Empty);
+		w2.settingsForm.saveSettings();
+		w.Dispose();
+		w2.Dispose();
+	}
+}
