@@ -21,6 +21,13 @@ static class Ui
 		timer.Tick += delegate
 		{
 			foreach (Form f in Application.OpenForms)
+			{
+				if (f is PrintPreviewDialog && f.Visible)
+				{
+					messages.Add("preview");
+					f.Close();
+					return;
+				}
 				if (f.GetType().Name == "MessageBoxForm" && f.Visible)
 				{
 					FieldInfo t = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -31,6 +38,7 @@ static class Ui
 					ok.PerformClick();
 					return;
 				}
+			}
 		};
 		timer.Start();
 	}
@@ -89,6 +97,15 @@ static class Ui
 	public static void mouse(object o, string handler, int x, int y)
 	{
 		call(o, handler, o, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+	}
+
+	/** the text of a PDF file **/
+	public static string pdfText(string file)
+	{
+		System.Diagnostics.Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + file + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+		string t = p.StandardOutput.ReadToEnd();
+		p.WaitForExit();
+		return t;
 	}
 
 	public static object field(object o, string name)

@@ -228,13 +228,13 @@ namespace SELTANIA.RBarcode
 			StringFormat sf = new StringFormat();
 			sf.Alignment = StringAlignment.Center;
 			int ty = BarTextOnTop ? y + BartopMargin : top + (tall != null ? BarPostnetHeightTallBar : barH);
-			if (tall == null) g.DrawString(text, BarFont, new SolidBrush(BarFontColor), new RectangleF(left, ty, m.Length * Xsize, textH), sf);
+			if (tall == null) g.DrawString(text, BarFont, new SolidBrush(BarFontColor), new PointF(left + m.Length * Xsize / 2f, ty), sf);
 			if (supplementModules == null) return;
 			int sx = left + (m.Length + BarSupSeparation) * Xsize;
 			int sh = BarSupHeight > 0 ? BarSupHeight : barH - textH;
 			for (int i=0; i<supplementModules.Length; i++)
 				if (supplementModules[i]) g.FillRectangle(bar, sx + i * Xsize, top + barH - sh, Xsize, sh);
-			g.DrawString(getSupplement(), BarFont, new SolidBrush(BarFontColor), new RectangleF(sx, top + barH - sh - textH, supplementModules.Length * Xsize, textH), sf);
+			g.DrawString(getSupplement(), BarFont, new SolidBrush(BarFontColor), new PointF(sx + supplementModules.Length * Xsize / 2f, top + barH - sh - textH), sf);
 		}
 	}
 }

@@ -42,7 +42,7 @@ namespace SELTANIA.RReport
 			catch (Exception e)
 			{
 				chart = null;
-				g.DrawString("Chart data file not found: " + dataFile, f, Brushes.Red, new RectangleF(x, y, pw, ph));
+				g.DrawString("Chart data file not found: " + dataFile, f, Brushes.Red, x, y);
 				return;
 			}
 			string title = "", type = "BAR";

@@ -165,12 +165,14 @@ namespace SELTANIA.RReport
 			return d;
 		}
 
+		/** draws the text aligned 0 right, 1 left, 2 center in r; multiLine keeps its line breaks **/
 		internal static void drawText(Graphics g, string s, Font f, Color c, int align, bool multiLine, Rectangle r)
 		{
+			// at a point: Mono's printing draws nothing more after a text drawn in a rectangle
 			StringFormat sf = new StringFormat();
 			sf.Alignment = align == 0 ? StringAlignment.Far : (align == 2 ? StringAlignment.Center : StringAlignment.Near);
-			if (!multiLine) sf.FormatFlags = StringFormatFlags.NoWrap;
-			g.DrawString(s, f, new SolidBrush(c), r, sf);
+			if (!multiLine) s = s.Replace("\r", "").Replace("\n", " ");
+			g.DrawString(s, f, new SolidBrush(c), new PointF(align == 0 ? r.Right : (align == 2 ? r.X + r.Width / 2f : r.X), r.Y), sf);
 		}
 	}
 

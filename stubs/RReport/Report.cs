@@ -390,8 +390,9 @@ namespace SELTANIA.RReport
 			doc.BeginPrint += delegate { page = 0; };
 			doc.PrintPage += delegate (object s, PrintPageEventArgs e)
 			{
-				e.Graphics.PageUnit = GraphicsUnit.Display;
-				e.Graphics.ScaleTransform(100f / 2.54f / resolution, 100f / 2.54f / resolution);
+				e.Graphics.PageUnit = GraphicsUnit.Point;
+				e.Graphics.ResetTransform();
+				e.Graphics.ScaleTransform(72f / 2.54f / resolution, 72f / 2.54f / resolution);
 				drawPage(e.Graphics, page++);
 				e.HasMorePages = page < pages.size();
 			};
