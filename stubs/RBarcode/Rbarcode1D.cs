@@ -95,7 +95,7 @@ namespace SELTANIA.RBarcode
 					}
 					add(m, "00110", true);
 					foreach (char c in code) add(m, C11[index("0123456789-", c)], true);
-					add(m, "00110", false);
+					add(m, "00110", true);
 					return m.ToArray();
 				case tbarType.IND25:
 				case tbarType.MAT25:

@@ -325,7 +325,12 @@ namespace SELTANIA.RReport
 		private void printLinkedAreas(RArea master)
 		{
 			for (int i=0; i<areas.size(); i++)
-				if (((RArea) areas.elementAt(i)).getLinkedArea() == master) printArea((RArea) areas.elementAt(i));
+				if (((RArea) areas.elementAt(i)).getLinkedArea() == master)
+				{
+					RArea a = (RArea) areas.elementAt(i);
+					if (a.getDataSource() != null) a.getDataSource().setLinkSource(master.getDataSource());
+					printArea(a);
+				}
 		}
 
 		/** ends the report with the report footer, then previews or prints it **/
