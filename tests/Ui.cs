@@ -22,6 +22,12 @@ static class Ui
 		{
 			foreach (Form f in Application.OpenForms)
 			{
+				if (f.GetType().Name == "about" && f.Visible)
+				{
+					messages.Add(f.Text);
+					((Button) field(f, "Button1")).PerformClick();
+					return;
+				}
 				if (f is PrintPreviewDialog && f.Visible)
 				{
 					messages.Add("preview");
