@@ -288,6 +288,9 @@ public void btn_actionPerformed(object sender, EventArgs e) {
    }
 }
 
+// Mono invalidates the children of a control, not theirs
+public override void Refresh() { area.Invalidate(true); base.Refresh(); }
+
 public void setSelected(bool b) {
    if(b)
      btnName.BackColor = Color.LightGray;

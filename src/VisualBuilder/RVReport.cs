@@ -594,7 +594,7 @@ namespace SELTANIA.RReportVB
 				
 		/** resizes report. Should be raised each time the size has been changed **/
 		public void refresh()
-		{this.Refresh();}
+		{this.Refresh(); foreach (RVAreaPanel rap in areas) rap.Refresh();}
 
 		public void resizeReport()
 		{
