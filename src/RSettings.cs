@@ -71,12 +71,12 @@ namespace SELTANIA.RReportVB
 			alignToGrid = chkAlign.Checked;
 			browser = txtBrowser.Text;
 			workingDirectory = txtDirectory.Text;
-			Hide();
+			Close();
 		}
 
 		private void btnCancel_actionPerformed(object sender, EventArgs e)
 		{
-			Hide();
+			Close();
 		}
 
 		private void loadSettings()

@@ -289,7 +289,7 @@ public void btn_actionPerformed(object sender, EventArgs e) {
 }
 
 // Mono invalidates the children of a control, not theirs
-public override void Refresh() { area.Invalidate(true); base.Refresh(); }
+protected override void OnPaint(PaintEventArgs e) { area.Invalidate(true); base.OnPaint(e); }
 
 public void setSelected(bool b) {
    if(b)

@@ -51,13 +51,13 @@ namespace SELTANIA.RReportVB
     private void btnOK_actionPerformed(object sender, System.EventArgs e)
     {
       cancelled = false;
-      Hide();
+      Close(); // Hide leaves the main window disabled on Mono
     }
 
     private void btnCancel_actionPerformed(object sender, System.EventArgs e)
     {
       cancelled = true;
-      Hide();
+      Close(); // Hide leaves the main window disabled on Mono
     }
 
     public void setText(string s)

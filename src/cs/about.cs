@@ -94,7 +94,7 @@ namespace SELTANIA.RReportVB {
 
 		public void buttonCLicked(Object sender, EventArgs e) {
 			
-			this.Hide();
+			this.Close(); // Hide leaves the main window disabled on Mono
 		}
 	}
 }
