@@ -407,7 +407,7 @@ namespace SELTANIA.RReportVB
 			this.Activate();
 			if (d())
 			if (MessageBox.Show ("You are running an evaluation version. Please read license in enclosed readme.txt file. Select YES if you agree.", "Evaluation version Warning",MessageBoxButtons.YesNo,MessageBoxIcon.Question) != DialogResult.Yes )
-				System.Windows.Forms.Application.Exit();
+				Environment.Exit(0); // Application.Exit asks "Do you want to exit?", and No there went on unlicensed
 		}
 
 		private void addLastReport(string file)
