@@ -21,6 +21,9 @@ public class StartTest
 		SELTANIA.RReport.Vector areas = (SELTANIA.RReport.Vector) Ui.field(w, "areas");
 		Assert.Equal(new[] {"Header", "Page Header", "Detail", "Footer", "Page Footer", "Background"},
 			areas.Cast<RVAreaPanel>().Select(a => a.btnName.Text).ToArray());
+		// the rulers follow the report's width and the areas' heights
+		Assert.Equal(w.getReportWidthPixels(), Ui.field(Ui.field(w, "columnRule"), "length"));
+		Assert.Equal(areas.Cast<RVAreaPanel>().Sum(a => a.Height), Ui.field(Ui.field(w, "rowRule"), "length"));
 		w.Dispose();
 	}
 
