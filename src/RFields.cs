@@ -18,6 +18,9 @@ namespace SELTANIA.RReportVB
 			val.LostFocus += new EventHandler(val_lostfocus);
 			btn.Text = "...";
 			btn.Bounds = new Rectangle(width - 30, 0, 30, 20);
+			val.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right; // the Properties window sets another width
+			btn.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			btn.Font = new Font(new FontFamily("Arial"), 10); // as RColorField: the default font shows no text on Mono
 			btn.Click += new EventHandler(btn_actionPerformed);
 			Controls.Add(val);
 			Controls.Add(btn);
@@ -56,6 +59,7 @@ namespace SELTANIA.RReportVB
 			val.Bounds = new Rectangle(0, 0, 80, 20);
 			val.ReadOnly = true;
 			btn.Text = "Font ...";
+			btn.Font = new Font(new FontFamily("Arial"), 10); // as RColorField: the default font shows no text on Mono
 			btn.Bounds = new Rectangle(80, 0, 50, 20);
 			btn.Click += new EventHandler(btn_actionPerformed);
 			Controls.Add(val);
@@ -95,6 +99,9 @@ namespace SELTANIA.RReportVB
 			val.LostFocus += new EventHandler(val_lostfocus);
 			btn.Text = "...";
 			btn.Bounds = new Rectangle(width - 30, 0, 30, 20);
+			val.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right; // the Properties window sets another width
+			btn.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			btn.Font = new Font(new FontFamily("Arial"), 10); // as RColorField: the default font shows no text on Mono
 			btn.Click += new EventHandler(btn_actionPerformed);
 			Controls.Add(val);
 			Controls.Add(btn);

@@ -64,6 +64,11 @@ public class DrawingTest
 		int[] heights = Enumerable.Range(0, 280).Select(x => Enumerable.Range(0, 250).Count(y => b.GetPixel(x, y).ToArgb() == Color.SteelBlue.ToArgb())).Where(h => h > 8).Distinct().ToArray();
 		Assert.Equal(2, heights.Length);
 		Assert.InRange(heights[1] - 2 * heights[0], -2, 2);
+		File.WriteAllLines(data, new[] {"TYPE=BAR", "LABELS=Q1;Q2", "SERIES=North;[%N1];20"});
+		chart.chart = null;
+		gr.Clear(Color.White);
+		chart.print(gr, 0, 0, null);
+		Assert.Contains(Enumerable.Range(0, 250), x => b.GetPixel(x, 6).R > 200 && b.GetPixel(x, 6).G < 100);
 		chart.dataFile = "/missing.txt";
 		chart.chart = null;
 		chart.print(gr, 0, 0, null);

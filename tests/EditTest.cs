@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
+using SELTANIA.RReport;
 using SELTANIA.RReportVB;
 using Xunit;
 
@@ -57,6 +59,11 @@ public class EditTest
 		a.selected = false;
 		Ui.call(w, "itemFront_Click", null, EventArgs.Empty);
 		Assert.Same(b, area.objects.elementAt(0));
+		Assert.Equal(0, area.Controls.GetChildIndex(b));
+		Ui.answer = "No";
+		Ui.call(w, "printReport", false, false, false, true);
+		RPage page = (RPage) ((Report) Ui.field(w, "report")).pages.elementAt(0);
+		Assert.Equal(b.getPropName(), page.objects.Cast<RObjectInstance>().Last(o => o.obj is RRectangle).obj.name);
 		a.selected = true;
 		Ui.call(w, "itemBack_Click", null, EventArgs.Empty);
 		Assert.Same(a, area.objects.elementAt(1));

@@ -17,6 +17,8 @@ public class PropertiesTest
 		Assert.Equal(new object[] {4, 2, true}, new object[] {f.getPropMax_Chars(), f.getPropAlign(), f.getPropMultiLine()});
 		RVAreaPanel d = Ui.area(w, "Detail");
 		Assert.Null(Ui.prop(d, "Group_by"));
+		Control sql = Ui.prop(d, "DB_sel_table");
+		Assert.Equal(sql.Width, sql.Controls[1].Right);
 		Ui.edit(d, "Background", c => ((RColorField) c).setColorText("00ff00"));
 		Assert.Equal(0xff00, d.getPropBackground().ToArgb() & 0xffffff);
 		Ui.type(w, "Margin_Left", "2.5");

@@ -74,11 +74,6 @@ public class RuntimeTest
 		string dir = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
 		Directory.CreateDirectory(dir);
 		DateTime start = DateTime.Now.AddSeconds(-1);
-		w.setPropDisable_printing(true);
-		Ui.call(w, "printReport", false, true, false, false);
-		Thread.Sleep(3000);
-		Assert.DoesNotContain(Directory.GetFiles(dir), f => File.GetLastWriteTime(f) > start);
-		w.setPropDisable_printing(false);
 		Ui.call(w, "printReport", false, true, false, false);
 		string printed = null;
 		for (int i=0; i<60 && printed == null; i++)
@@ -88,6 +83,11 @@ public class RuntimeTest
 		}
 		Thread.Sleep(1000);
 		Assert.Contains("After break", Ui.pdfText(printed));
+		start = DateTime.Now;
+		w.setPropDisable_printing(true);
+		Ui.call(w, "printReport", false, true, false, false);
+		Thread.Sleep(3000);
+		Assert.DoesNotContain(Directory.GetFiles(dir), f => File.GetLastWriteTime(f) > start);
 		w.Dispose();
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using SELTANIA.RReportVB;
 using Xunit;
@@ -21,11 +22,12 @@ public class SettingsTest
 		Ui.mouse(o, "mouseUp", 20, 10);
 		Assert.Equal(new double[] {28, 14}, new[] {o.xpixels, o.ypixels});
 		Ui.answer = "No";
-		w.Close();
+		Ui.call(w, "itemQuit_Click", null, EventArgs.Empty);
 		Assert.True(w.Visible);
 		Ui.answer = "Yes";
-		w.Close();
-		Assert.Contains("Do you want to exit?", Ui.messages);
+		Ui.call(w, "itemQuit_Click", null, EventArgs.Empty);
+		Assert.False(w.Visible);
+		Assert.Equal(2, Ui.messages.Count(m => m == "Do you want to exit?"));
 		RVReport w2 = Ui.designer();
 		Assert.Equal(new object[] {0.5, true, "true"}, new object[] {w2.settingsForm.getGrid(), w2.settingsForm.getAlignToGrid(), w2.settingsForm.browser});
 		((CheckBox) Ui.field(w2.settingsForm, "chkAlign")).Checked = false;

@@ -199,6 +199,7 @@ public class RVArea : System.Windows.Forms.Panel
 					
 					for (int i=0;i<contrlArr.GetLength(0);i++)
 						this.Controls.Add(contrlArr[i]);
+					rv.BringToFront(); // Mono leaves a control that is added again where it is
 					
 					rv.selected=false;
 				}

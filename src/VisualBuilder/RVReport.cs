@@ -673,12 +673,7 @@ namespace SELTANIA.RReportVB
 		private void itemQuit_Click(object sender, EventArgs e) //event from the popup menu
 		{
 			
-			if (MessageBox.Show ("Do you want to exit?", "Exit...",MessageBoxButtons.YesNo,MessageBoxIcon.Question) != DialogResult.Yes )
-				return;
-
-			closeDB();
-			settingsForm.saveSettings();
-			Application.Exit();
+			this.Close(); // Form_Closing asks, closes the database and saves the settings
 		}
 	
 		private void itemSave_Click(object sender, EventArgs e) //event from the popup menu

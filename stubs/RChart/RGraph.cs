@@ -59,8 +59,21 @@ namespace SELTANIA.RReport
 				if (k == "SERIES") series.Add(v.Split(';'));
 			}
 			double max = 0;
-			foreach (string[] s in series)
-				for (int i=1; i<s.Length; i++) max = Math.Max(max, Util.ToDouble(s[i]));
+			string number = "";
+			try
+			{
+				foreach (string[] s in series)
+					for (int i=1; i<s.Length; i++)
+					{
+						number = s[i];
+						max = Math.Max(max, Util.ToDouble(number));
+					}
+			}
+			catch (FormatException e)
+			{
+				g.DrawString("Chart value is not a number: " + number, f, Brushes.Red, x, y);
+				return;
+			}
 			if (max == 0) max = 1;
 			int th = (int) f.GetHeight(g) + 2;
 			g.DrawString(title, new Font("Arial", 9, FontStyle.Bold), Brushes.Black, x + 2, y + 1);

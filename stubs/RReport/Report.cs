@@ -225,7 +225,7 @@ namespace SELTANIA.RReport
 			ai.y = curY;
 			ai.height = to - from;
 			currentPage.objects.addElement(ai);
-			for (int i=0; i<a.items.size(); i++)
+			for (int i=a.items.size()-1; i>=0; i--) // the first object is the one in front: it is drawn last
 			{
 				RObject o = (RObject) a.items.elementAt(i);
 				o.convertToPixels(resolution);
