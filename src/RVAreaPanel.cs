@@ -182,7 +182,7 @@ public void setPropDB_sel_table(string n) {
      if( dbCmd.Connection.State != System.Data.ConnectionState.Open)
 	  dbCmd.Connection.Open();
 	  
-     if(dbCmd != null && n.IndexOf("[%") <= 0) {
+     if(dbCmd != null && n.IndexOf("[%") < 0) {
        dbCmd.CommandText = n;
        System.Data.IDataReader dr = dbCmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
        System.Data.DataTable schemaTable = dr.GetSchemaTable();
@@ -355,7 +355,7 @@ public void export(System.IO.StreamWriter o) {
       
 	  area.export(o);
       
-    }  catch (Exception e) { System.Console.WriteLine("Error: " + e.Message); 	}
+    }  catch (Exception e) { System.Console.WriteLine("Error: " + e.Message); throw; }
 }
 
 public int getPropFrame() { return area.runtimeArea.getFrameType(); }

@@ -87,6 +87,7 @@ namespace SELTANIA.RReportVB {
 			
 			} catch (Exception ex){
 				Console.WriteLine("Error exporting RVbarcode "+robject.name+" "+ex.Message);
+				throw;
 			}
 		}
 

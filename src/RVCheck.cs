@@ -42,6 +42,7 @@ namespace SELTANIA.RReportVB {
 				
 			} catch (Exception ex){
 				Console.WriteLine("Error exporting RVCheck "+robject.name+" "+ex.Message);
+				throw;
 			}
 		}
 

@@ -48,6 +48,7 @@ namespace SELTANIA.RReportVB {
 				
 			} catch (Exception ex){
 				Console.WriteLine("Error exporting RVCombo "+robject.name+" "+ex.Message);
+				throw;
 			}
 		}
 

@@ -49,6 +49,7 @@ namespace SELTANIA.RReportVB {
 				
 			} catch (Exception ex){
 				Console.WriteLine("Error exporting RVField "+robject.name+" "+ex.Message);
+				throw;
 			}
 		}
 
@@ -66,6 +67,8 @@ namespace SELTANIA.RReportVB {
 			newO.rObject.multiLine = rObject.multiLine;
 			newO.rObject.rotation = rObject.rotation;
 			newO.rObject.totalFunctionsScope = rObject.totalFunctionsScope;
+			newO.rObject.maxChars = rObject.maxChars;
+			newO.rObject.evaluateExpression = rObject.evaluateExpression;
 		}
 		protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs pevent)
 		{}

@@ -52,6 +52,7 @@ namespace SELTANIA.RReportVB {
 				
 			} catch (Exception ex){
 				Console.WriteLine("Error exporting RVGraph "+robject.name+" "+ex.Message);
+				throw;
 			}
 		}
 

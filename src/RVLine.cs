@@ -28,6 +28,7 @@ public class RVLine:RVObject{
         }
         catch(Exception e){
             Console.WriteLine(e.Message);
+            throw;
         }
     }
     internal override void cloneFields(RVObject copy) {

@@ -29,6 +29,7 @@ public class RVPicture:RVObject{
         }
         catch(Exception e){
             Console.WriteLine("Error exporting RVPicture "+ robject.name+" "+ e.Message);
+            throw;
         }
     }
     internal override void cloneFields(RVObject copy) {

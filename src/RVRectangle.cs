@@ -31,6 +31,7 @@ public class RVRectangle:RVObject{
         }
         catch(Exception e){
             Console.WriteLine(e.Message);
+            throw;
         }
     }
     internal override void cloneFields(RVObject copy) {

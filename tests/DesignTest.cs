@@ -52,6 +52,13 @@ public class DesignTest
 		Ui.mouse(b, "mouseMoved", 50, 28);
 		Ui.mouse(b, "mouseUp", 0, 0);
 		Assert.Equal(new double[] {76, 29.6}, new[] {b.wpixels, Math.Round(b.hpixels, 1)});
+		// then by the bottom right corner: both ways
+		Ui.mouse(b, "mouseMoved", 74, 28);
+		Assert.Equal(Cursors.SizeNWSE, b.Cursor);
+		Ui.mouse(b, "mouseDown", 74, 28);
+		Ui.mouse(b, "mouseMoved", 84, 38);
+		Ui.mouse(b, "mouseUp", 0, 0);
+		Assert.Equal(new double[] {86, 39.6}, new[] {b.wpixels, Math.Round(b.hpixels, 1)});
 		// rubber band around b only
 		RVAreaPanel panel = Ui.area(w, "Detail");
 		area.deSelect();

@@ -20,12 +20,14 @@ public class EditTest
 		RVArea area = Ui.area(w, "Detail").area;
 		RVField f = (RVField) Ui.place(w, "Detail", "RVField", 28, 28);
 		f.setPropValue("Total");
+		f.setPropMax_Chars(3);
+		f.setPropEvaluate(true);
 		select(f);
 		Ui.call(w, "itemCopy_Click", null, EventArgs.Empty);
 		Ui.call(w, "itempaste_Click", null, EventArgs.Empty);
 		Assert.Equal(2, area.objects.size());
 		RVField copy = (RVField) area.objects.elementAt(1);
-		Assert.Equal("Total", copy.getPropValue());
+		Assert.Equal(new object[] {"Total", 3, true}, new object[] {copy.getPropValue(), copy.getPropMax_Chars(), copy.getPropEvaluate()});
 		Assert.Equal(1.1, copy.getPropX(), 3);
 		Ui.call(copy, "menu_actionPerformed", Ui.field(copy, "cutMenu"), EventArgs.Empty);
 		Assert.Equal(1, area.objects.size());
@@ -55,7 +57,7 @@ public class EditTest
 		Ui.call(w, "itemBottom_Click", null, EventArgs.Empty);
 		Ui.call(w, "itemWider_Click", null, EventArgs.Empty);
 		Ui.call(w, "itemShorter_Click", null, EventArgs.Empty);
-		Assert.Equal(new double[] {10, 30, 80, 19.6, 10, 30, 80, 19.6}, Array.ConvertAll(new[] {a.xpixels, a.ypixels, a.wpixels, a.hpixels, b.xpixels, b.ypixels, b.wpixels, b.hpixels}, d => Math.Round(d, 1)));
+		Assert.Equal(new double[] {10, 50.4, 80, 19.6, 10, 30, 80, 19.6}, Array.ConvertAll(new[] {a.xpixels, a.ypixels, a.wpixels, a.hpixels, b.xpixels, b.ypixels, b.wpixels, b.hpixels}, d => Math.Round(d, 1)));
 		a.selected = false;
 		Ui.call(w, "itemFront_Click", null, EventArgs.Empty);
 		Assert.Same(b, area.objects.elementAt(0));

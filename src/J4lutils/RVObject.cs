@@ -220,16 +220,16 @@ namespace SELTANIA.RReportVB
 			int h = (int)hpixels;
             Location = new Point(x, y);
 			Size = new Size(w, h);
-			if (drawBorder) g.DrawRectangle(new Pen(Color.DarkGray), new Rectangle(0, 0, w - 1, h - 1));
-			if (drawName) g.DrawString(robject.name, new System.Drawing.Font(new FontFamily("Arial"), 11),new SolidBrush(Color.Black), (float)selectRec, (float)2);
+			if (drawBorder) g.DrawRectangle(Pens.DarkGray, new Rectangle(0, 0, w - 1, h - 1));
+			if (drawName) using (System.Drawing.Font f = new System.Drawing.Font("Arial", 11)) g.DrawString(robject.name, f, Brushes.Black, (float)selectRec, (float)2);
 
 			if (selected)
 			{
 				int pixselw = selectRec;
-				g.FillRectangle(new SolidBrush(Color.Black), new Rectangle(0, 0, pixselw, pixselw));
-				g.FillRectangle(new SolidBrush(Color.Black), new Rectangle(w - pixselw, 0, pixselw, pixselw));
-				g.FillRectangle(new SolidBrush(Color.Black), new Rectangle(0, h - pixselw, pixselw, pixselw));
-				g.FillRectangle(new SolidBrush(Color.Black), new Rectangle(w - pixselw, h - pixselw, pixselw, pixselw));
+				g.FillRectangle(Brushes.Black, new Rectangle(0, 0, pixselw, pixselw));
+				g.FillRectangle(Brushes.Black, new Rectangle(w - pixselw, 0, pixselw, pixselw));
+				g.FillRectangle(Brushes.Black, new Rectangle(0, h - pixselw, pixselw, pixselw));
+				g.FillRectangle(Brushes.Black, new Rectangle(w - pixselw, h - pixselw, pixselw, pixselw));
 			}
 		}
 
@@ -285,16 +285,16 @@ namespace SELTANIA.RReportVB
 				resizeIncy = true;
 				if (x > wpixels - selectRec && y > hpixels - selectRec)
 				{
-					Cursor = Cursors.SizeWE;
+					Cursor = Cursors.SizeNWSE;
 					startResizing = true;
 				}
-				if (x > wpixels - selectRec)
+				else if (x > wpixels - selectRec)
 				{
 					Cursor = Cursors.SizeWE;
 					startResizing = true;
 					resizeIncy = false;
 				}
-				if (y > hpixels - selectRec)
+				else if (y > hpixels - selectRec)
 				{
 					Cursor = Cursors.SizeNS;
 					startResizing = true;
@@ -516,6 +516,7 @@ namespace SELTANIA.RReportVB
 			catch (Exception e)
 			{
 				Console.WriteLine("Error exporting object " + robject.name + " " + e.Message);
+				throw;
 			}
 		}
 
@@ -523,11 +524,12 @@ namespace SELTANIA.RReportVB
 		{
 			string fn = f.Name;
 			string fs = "" + Util.ToString(f.Size);
-			string fst = "PLAIN";
-			if (f.Bold) fst = "BOLD";
-			if (f.Italic) fst = "ITALIC";
-			if (f.Underline) fst = "UNDERLINE";
-			if (f.Strikeout) fst = "STRIKEOUT";
+			string fst = "";
+			if (f.Bold) fst = fst + "BOLD";
+			if (f.Italic) fst = fst + "ITALIC";
+			if (f.Underline) fst = fst + "UNDERLINE";
+			if (f.Strikeout) fst = fst + "STRIKEOUT";
+			if (fst.Length == 0) fst = "PLAIN";
 			return fn + "|" + fst + "|" + fs;
 		}
 

@@ -75,7 +75,10 @@ public class RVArea : System.Windows.Forms.Panel
 		{
 			if (bufImage!=null)
 				if (this.Size.Height!=bufImage.Height || this.Size.Width!=bufImage.Width)
+				{
+					bufImage.Dispose();
 					bufImage=null;
+				}
 
 			if (bufImage==null)	
 				bufImage=new Bitmap(this.Size.Width,this.Size.Height);
@@ -87,19 +90,19 @@ public class RVArea : System.Windows.Forms.Panel
 
 			gr.Clip=clip;
 			// Fill the background
-			gr.FillRectangle(new SolidBrush(runtimeArea.getBackground()),new Rectangle(0,0,this.Size.Width,this.Size.Height));
+			using (SolidBrush b=new SolidBrush(runtimeArea.getBackground())) gr.FillRectangle(b,new Rectangle(0,0,this.Size.Width,this.Size.Height));
 
 			// Draw the grid
 			gridPixels=1;
-			if (report.settingsForm.getGrid()>0)
+			if (report.settingsForm.getGrid()*report.getPropResolution()>=1)
 			{
 				gridPixels=(int)(report.settingsForm.getGrid()*report.getPropResolution());
 				int inc=gridPixels;
 					
 				for (int n=inc;n<this.Size.Width;n+=inc)
-					gr.DrawLine(new Pen(Color.LightGray),n,0,n,this.Size.Height);
+					gr.DrawLine(Pens.LightGray,n,0,n,this.Size.Height);
 				for (int n=inc;n<this.Size.Height;n+=inc)
-					gr.DrawLine(new Pen(Color.LightGray),0,n,this.Size.Width,n);
+					gr.DrawLine(Pens.LightGray,0,n,this.Size.Width,n);
 			
 			}
 
@@ -131,10 +134,11 @@ public class RVArea : System.Windows.Forms.Panel
 					y1=endYDragging;				
 				}
 
-				gr.DrawRectangle(new Pen(Color.Red),new Rectangle(x1,y1,x2-x1,y2-y1));
+				gr.DrawRectangle(Pens.Red,new Rectangle(x1,y1,x2-x1,y2-y1));
 			}
 	
 			g.DrawImage(bufImage,0,0);
+			gr.Dispose();
 
 			
 
@@ -327,9 +331,9 @@ public class RVArea : System.Windows.Forms.Panel
 					if (align.CompareTo("RIGHT")==0)
 					{
 						if (baseValue==-999)
-							baseValue=(rv.xpixels);
-						if (baseValue<(rv.xpixels))
-							baseValue=(rv.xpixels);
+							baseValue=(rv.xpixels+rv.wpixels);
+						if (baseValue<(rv.xpixels+rv.wpixels))
+							baseValue=(rv.xpixels+rv.wpixels);
 					}
 					if (align.CompareTo("TOP")==0)
 					{
@@ -341,9 +345,9 @@ public class RVArea : System.Windows.Forms.Panel
 					if (align.CompareTo("BOTTOM")==0)
 					{
 						if (baseValue==-999)
-							baseValue=(rv.ypixels);
-						if (baseValue<(rv.ypixels))
-							baseValue=(rv.ypixels);
+							baseValue=(rv.ypixels+rv.hpixels);
+						if (baseValue<(rv.ypixels+rv.hpixels))
+							baseValue=(rv.ypixels+rv.hpixels);
 					}
 
 				}
@@ -358,13 +362,13 @@ public class RVArea : System.Windows.Forms.Panel
 					if (align.CompareTo("LEFT")==0)
 						rv.xpixels=baseValue;
 					if (align.CompareTo("RIGHT")==0)
-						rv.xpixels=baseValue;
+						rv.xpixels=baseValue-rv.wpixels;
 
 										
 					if (align.CompareTo("TOP")==0)
 						rv.ypixels=baseValue;
 					if (align.CompareTo("BOTTOM")==0)
-						rv.ypixels=baseValue;
+						rv.ypixels=baseValue-rv.hpixels;
 										
 					rv.updateCM();
 
@@ -599,7 +603,7 @@ public class RVArea : System.Windows.Forms.Panel
 					}
 					
 					if (!pageBreakCanBeDropped)
-						MessageBox.Show("The object is not allowed in this area","Warning",MessageBoxButtons.YesNo,MessageBoxIcon.Information);
+						MessageBox.Show("The object is not allowed in this area","Warning",MessageBoxButtons.OK,MessageBoxIcon.Information);
 					else
 					{
 					
@@ -655,6 +659,7 @@ public class RVArea : System.Windows.Forms.Panel
 			catch (Exception ex)
 			{
 				Console.WriteLine("Error exporting area "+this.Name+": "+ex.Message);
+				throw;
 			}
 			
 		}

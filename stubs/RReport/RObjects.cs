@@ -50,10 +50,10 @@ namespace SELTANIA.RReport
 		{
 			string[] p = s.Split('|');
 			FontStyle st = FontStyle.Regular;
-			if (p[1] == "BOLD") st = FontStyle.Bold;
-			if (p[1] == "ITALIC") st = FontStyle.Italic;
-			if (p[1] == "UNDERLINE") st = FontStyle.Underline;
-			if (p[1] == "STRIKEOUT") st = FontStyle.Strikeout;
+			if (p[1].IndexOf("BOLD") >= 0) st = st | FontStyle.Bold;
+			if (p[1].IndexOf("ITALIC") >= 0) st = st | FontStyle.Italic;
+			if (p[1].IndexOf("UNDERLINE") >= 0) st = st | FontStyle.Underline;
+			if (p[1].IndexOf("STRIKEOUT") >= 0) st = st | FontStyle.Strikeout;
 			return new Font(p[0], (float) ToDouble(p[2]), st);
 		}
 	}
