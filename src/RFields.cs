@@ -36,11 +36,13 @@ namespace SELTANIA.RReportVB
 
 		private void btn_actionPerformed(object sender, EventArgs e)
 		{
-			SQLEditForm editor = new SQLEditForm();
-			editor.setText(getText());
-			editor.ShowDialog();
-			if (editor.cancelled) return;
-			setText(editor.getText());
+			using (SQLEditForm editor = new SQLEditForm())
+			{
+				editor.setText(getText());
+				editor.ShowDialog();
+				if (editor.cancelled) return;
+				setText(editor.getText());
+			}
 			if (liste != null) liste.RFieldChanged(this, Name);
 		}
 	}
@@ -130,18 +132,22 @@ namespace SELTANIA.RReportVB
 	{
 		public bool cancelled = false;
 		public string colorSelected = "";
-		private ColorDialog dialog = new ColorDialog();
+		private Color color = Color.White;
 
 		public void setColor(string s)
 		{
-			try { dialog.Color = Color.FromArgb(255, Color.FromArgb(Convert.ToInt32(s, 16))); }
+			try { color = Color.FromArgb(255, Color.FromArgb(Convert.ToInt32(s, 16))); }
 			catch (Exception e) { Console.WriteLine(e.Message); }
 		}
 
 		public void ShowDialog()
 		{
-			cancelled = dialog.ShowDialog() != DialogResult.OK;
-			colorSelected = (dialog.Color.ToArgb() & 0xFFFFFF).ToString("x6");
+			using (ColorDialog dialog = new ColorDialog()) // made for each showing: a colour field holds no window
+			{
+				dialog.Color = color;
+				cancelled = dialog.ShowDialog() != DialogResult.OK;
+				colorSelected = (dialog.Color.ToArgb() & 0xFFFFFF).ToString("x6");
+			}
 		}
 	}
 }

@@ -55,6 +55,7 @@ namespace SELTANIA.RReportVB
 					g.DrawString("" + cm, f, Brushes.Black, 0, p + 1);
 				}
 			}
+			f.Dispose();
 		}
 	}
 }

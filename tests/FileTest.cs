@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using SELTANIA.RReport;
 using SELTANIA.RReportVB;
@@ -70,6 +71,16 @@ public class FileTest
 		Assert.Equal("FILE" + f, item.UserData);
 		item.PerformClick();
 		Assert.Equal("Recent report", w.getPropName());
+		// a file that does not open whole is no longer the one Save writes to
+		string bad = Path.Combine(Path.GetTempPath(), "bad.rep");
+		File.WriteAllText(bad, "REPORT\n--- END REPORT HEADER---\nAREA\nRVOBJECT=RVUnknown\n");
+		Ui.call(w, "addLastReport", bad);
+		file.MenuItems.OfType<RMenuItem>().First(m => m.UserData == "FILE" + bad).PerformClick();
+		Assert.Contains(Ui.messages, m => m.StartsWith("Error importing file"));
+		Assert.Equal("", Ui.field(w, "currentFileName"));
+		// nor is a report that could not be written saved
+		Assert.False(w.exportFile(Path.GetTempPath()));
+		Assert.Contains(Ui.messages, m => m.StartsWith("Error exporting report"));
 		w.Dispose();
 	}
 }

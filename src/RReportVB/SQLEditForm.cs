@@ -15,7 +15,7 @@ namespace SELTANIA.RReportVB
     private Button btnOK = new Button();
     private TextBox sqltext = new TextBox();
 
-    public bool cancelled = false;
+    public bool cancelled = true; // until OK: the close box cancels too
 
     public SQLEditForm() : base()
     {

@@ -401,7 +401,8 @@ namespace SELTANIA.RReportVB
 			createLastFilesMenu();
 			ResumeLayout(false);
 			System.Threading.Thread.Sleep(1000);
-			splash.Close();
+			if (splash.IsHandleCreated) splash.Invoke(new EventHandler(closeSplash), new object[] {null, null}); // the splash runs on its own thread
+			else splash.Load += new EventHandler(closeSplash);
 			this.WindowState = FormWindowState.Normal;
 			this.Show();
 			this.Activate();
@@ -474,7 +475,7 @@ namespace SELTANIA.RReportVB
 							gif = new ResourceManager("Images", Assembly.GetExecutingAssembly() );
 
 							toolbarImages.Images.Add((System.Drawing.Image)gif.GetObject(name+".gif"));
-							rb.ImageIndex = i+8;
+							rb.ImageIndex = toolbarImages.Images.Count-1;
 							}
 							catch (System.Exception e)
 							{Console.WriteLine("Error loading " + name + ".gif :"+ e.Message);}
@@ -563,7 +564,7 @@ namespace SELTANIA.RReportVB
 			panel.area.report = this;
 	
 			int width = getReportWidthPixels();
-			int height = (int) h * (int) report.getResolution();
+			int height = (int) (h * report.getResolution());
 
 			panel.Size = new System.Drawing.Size (width,height);
 			panel.setPropHeight(h);
@@ -700,8 +701,9 @@ namespace SELTANIA.RReportVB
 				}
 				
 				this.Cursor = Cursors.WaitCursor;
-				exportFile(n);
+				bool saved = exportFile(n);
 				this.Cursor = Cursors.Default;
+				if (!saved) return;
 				currentFileName = nc;
 				currentDirName = fileName.DirectoryName ;
 				addLastReport(n);
@@ -720,8 +722,8 @@ namespace SELTANIA.RReportVB
 			{
 				this.Cursor = Cursors.Default;
 				closeDB();
-				importFile(fileName.FullName);
-
+				currentFileName = "";
+				if (importFile(fileName.FullName))
 				currentFileName = fileName.Name;
 				currentDirName = fileName.DirectoryName ;
 				addLastReport(fileName.FullName);
@@ -974,7 +976,7 @@ namespace SELTANIA.RReportVB
 				}
 			}
 			
-			if ((before == footerArea) || (before == footerPageArea) || (before == backArea))
+			if (areas.Contains(footerArea) && ((before == footerArea) || (before == footerPageArea) || (before == backArea)))
 				before = footerArea;
 
 			RVAreaPanel newRap = new RVAreaPanel();
@@ -1221,8 +1223,7 @@ namespace SELTANIA.RReportVB
 
 			if (exportToHTML)
 			{
-				exportHTML(rep, wDir + "report.html");
-				
+				if (exportHTML(rep, wDir + "report.html"))
 				if (MessageBox.Show ("File created: " + wDir + "report.html. Do you want to open it?", "Export HTML",MessageBoxButtons.YesNo,MessageBoxIcon.Error) == DialogResult.Yes)
 				{
 					try
@@ -1246,6 +1247,8 @@ namespace SELTANIA.RReportVB
 					Console.WriteLine(exce.Message);
 
 					MessageBox.Show ("Error exporting to PDF: " + exce.Message, "PDF Layer", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					if (removeAfter)
+						rep.setPDFFile(pdfFileName);
 					return;
 				}
 									
@@ -1269,17 +1272,21 @@ namespace SELTANIA.RReportVB
 
 		}
 
-		private void exportHTML (SELTANIA.RReport.Report rep, string fileName)
+		private bool exportHTML (SELTANIA.RReport.Report rep, string fileName)
 		{
 			string HTML = rep.getHTML();
 			try
 			{
-				StreamWriter w = new StreamWriter (fileName);
+				using (StreamWriter w = new StreamWriter (fileName)) {
 				w.Write(HTML);
 				w.Close();
+				}
+				return true;
 			}
 			catch (System.Exception ex)
-			{Console.WriteLine(ex.Message);}
+			{Console.WriteLine(ex.Message);
+			MessageBox.Show ("Error exporting to HTML: " + ex.Message, "Export HTML", MessageBoxButtons.OK, MessageBoxIcon.Error);}
+			return false;
 		}
 		
 		public bool getPropDB_Active()
@@ -1721,7 +1728,7 @@ namespace SELTANIA.RReportVB
 			s[1] = "Horizontal";
 			return s;
 		}
-		public void importFile(string f)
+		public bool importFile(string f)
 		{
 			report = new SELTANIA.RReport.Report(28);
 
@@ -1734,10 +1741,11 @@ namespace SELTANIA.RReportVB
 			string line = "", name = "", val = "";
 			RVAreaPanel rap = null;
 			RVObject o = null;
+			bool imported = true;
 
 			try
 			{
-				StreamReader reader = new StreamReader (f);
+				using (StreamReader reader = new StreamReader (f)) {
 				 
 				if (selectedArea != null)
 					selectedArea.area.deSelect();
@@ -1853,18 +1861,22 @@ namespace SELTANIA.RReportVB
 				}
 
 				reader.Close(); 
+				}
 			}
 			catch (System.Exception e)
-			{Console.WriteLine("Error importing file " + e.Message + " ("+(name + "=" + val)+")");}
+			{Console.WriteLine("Error importing file " + e.Message + " ("+(name + "=" + val)+")");
+			MessageBox.Show("Error importing file " + e.Message + " ("+(name + "=" + val)+")", "Open", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			imported = false;}
 			
 			updateAreas();			
+			return imported;
 		}
 
-		public void exportFile (string f)
+		public bool exportFile (string f)
 		{
 			try
 			{
-				StreamWriter f1 = new StreamWriter (f);
+				using (StreamWriter f1 = new StreamWriter (f)) {
 				
 				f1.WriteLine("REPORT");
 				f1.WriteLine("NAME    =" + name);
@@ -1958,8 +1970,12 @@ namespace SELTANIA.RReportVB
 				f1.WriteLine("--- END AREA ---");
 				
 				f1.Close();	
+				}
+				return true;
 			}
-			catch (Exception e)	{Console.WriteLine("Error exporting report: " + e.Message);}									
+			catch (Exception e)	{Console.WriteLine("Error exporting report: " + e.Message);
+			MessageBox.Show("Error exporting report: " + e.Message, "Save", MessageBoxButtons.OK, MessageBoxIcon.Error);}
+			return false;
 		}
 
 		private void itemPreviewCustom_Click(object sender, System.EventArgs e)
@@ -2277,10 +2293,13 @@ namespace SELTANIA.RReportVB
 			
 			string f = rb.UserData.Substring(4);
 
-			importFile(f);
+			closeDB();
+			bool opened = importFile(f);
 
 			this.addLastReport(f);
 			FileInfo fileName = new FileInfo(f);
+			currentFileName = "";
+			if (opened)
 			currentFileName = fileName.Name;
 			currentDirName = fileName.DirectoryName ;			
 		}
@@ -2307,7 +2326,7 @@ namespace SELTANIA.RReportVB
 				}
 			}
 			
-			if ((before == footerArea) || (before == footerPageArea) || (before == backArea))
+			if (areas.Contains(footerArea) && ((before == footerArea) || (before == footerPageArea) || (before == backArea)))
 				before = footerArea;
 
 			RVAreaPanel rap1 = new RVAreaPanel();
@@ -2335,6 +2354,8 @@ namespace SELTANIA.RReportVB
         private static Splash splash = new Splash();
         public static void splashThread()
 		{splash.ShowDialog();}
+		private static void closeSplash(object sender, EventArgs e)
+		{splash.Close();}
         /* @param args the command line arguments */
 		public static void Main(string[] args)
 		{try

@@ -286,6 +286,7 @@ namespace SELTANIA.RReportVB
 				catch (Exception e)
 				{
 					Console.WriteLine("Error converting " + textBox.Text + ": " + e.Message);
+					return;
 				}
 
 				try
@@ -444,9 +445,12 @@ namespace SELTANIA.RReportVB
 
 			Text = "Properties";
 
+			var oldControls = new Control[fieldsArea.Controls.Count];
+			fieldsArea.Controls.CopyTo(oldControls, 0);
 			fieldsArea.Controls.Clear();
 			components.Clear();
 			methodsREAD.Clear();
+			foreach (var oldControl in oldControls) oldControl.Dispose();
 
 			int y = 0;         //Aktuelle y-Position für ein Feld
 			int lab_width = 130;  //Beschriftung Breite
@@ -811,7 +815,7 @@ namespace SELTANIA.RReportVB
 			} 
 			catch(Exception e) {
 				Console.Write(e.Message);
-				color = Color.LightGray;
+				color = ex.BackColor; // the last valid colour stays
 			}
 			ex.BackColor = color;
 		}
