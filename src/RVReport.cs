@@ -59,10 +59,10 @@ namespace SELTANIA.RReportVB
 		private RToolBarButton btnPreview = new RToolBarButton();
 		private RToolBarButton btnPrint = new RToolBarButton();
 		
-		private MainMenu jMenuBar = new MainMenu();
+		private MainMenu menuBar = new MainMenu();
 				
-		private MenuItem MenuFile = new MenuItem();
-		private MenuItem MenuHelp = new MenuItem();
+		private MenuItem menuFile = new MenuItem();
+		private MenuItem menuHelp = new MenuItem();
 		private MenuItem itemAbout = new MenuItem();
 		private MenuItem itemNew = new MenuItem();
 		private MenuItem itemOpen = new MenuItem();
@@ -74,7 +74,7 @@ namespace SELTANIA.RReportVB
 		private MenuItem itemNewArea = new MenuItem();
 		private MenuItem itemDeleteArea = new MenuItem();
 		private MenuItem menuHeader = new MenuItem();
-		private MenuItem MenuFooter = new MenuItem();
+		private MenuItem menuFooter = new MenuItem();
 		private MenuItem itemHeaderReport = new MenuItem();
 		private MenuItem itemHeaderPage = new MenuItem();
 		private MenuItem itemFooterReport = new MenuItem();
@@ -85,10 +85,10 @@ namespace SELTANIA.RReportVB
 		private Rule columnRule = new Rule (Rule.HORIZONTAL);
 		private Rule rowRule = new Rule (Rule.VERTICAL);
 		
-		private MenuItem jMenu1 = new MenuItem();
+		private MenuItem menuObjects = new MenuItem();
 		private MenuItem itemCopy = new MenuItem();
 		private MenuItem itemCut = new MenuItem();
-		private MenuItem itempaste = new MenuItem();
+		private MenuItem itemPaste = new MenuItem();
 		
 		private MenuItem menuAdministration = new MenuItem();
 		private MenuItem menuPreview = new MenuItem();
@@ -96,18 +96,18 @@ namespace SELTANIA.RReportVB
 		private MenuItem itemPreviewSystem = new MenuItem();
 		private MenuItem jMenu2 = new MenuItem();
 		private MenuItem jMenu3 = new MenuItem();
-		private MenuItem itemBrowser = new MenuItem();
+		private MenuItem itemSettings = new MenuItem();
 		private MenuItem itemHelpVB = new MenuItem();
 		private MenuItem itemHelpRReport = new MenuItem();
 		
 		private MenuItem itemFront = new MenuItem();
 		private MenuItem itemBack = new MenuItem();
-		private MenuItem jMenu4 = new MenuItem();
+		private MenuItem menuAlign = new MenuItem();
 		private MenuItem itemTop = new MenuItem();
 		private MenuItem itemBottom = new MenuItem();
 		private MenuItem itemLeft = new MenuItem();
 		private MenuItem itemRight = new MenuItem();
-		private MenuItem jMenu5 = new MenuItem();
+		private MenuItem menuResize = new MenuItem();
 		private MenuItem itemWider = new MenuItem();
 		private MenuItem itemNarrower = new MenuItem();
 		private MenuItem itemShorter = new MenuItem();
@@ -115,7 +115,7 @@ namespace SELTANIA.RReportVB
 		private MenuItem itemGroup = new MenuItem();
 
 		public static Form mainWindow;
-		SELTANIA.RReport.RReportWindow Win;
+		SELTANIA.RReport.RReportWindow previewWindow;
 
 
 		// main constructor
@@ -142,9 +142,9 @@ namespace SELTANIA.RReportVB
 
 			btnPrint.ToolTipText = "Print report";
 
-			MenuFile.Text = "File";
+			menuFile.Text = "File";
 
-			MenuHelp.Text = "Help";
+			menuHelp.Text = "Help";
 			itemAbout.Text = "about...";
 			itemAbout.Click += new System.EventHandler(itemAbout_Click);
 
@@ -163,7 +163,7 @@ namespace SELTANIA.RReportVB
 			itemQuit.Text = "Quit";
 			itemQuit.Click += new System.EventHandler(itemQuit_Click);
 
-			Menu = jMenuBar;
+			Menu = menuBar;
 
 			this.Text = "RReport Visual Builder for .NET";
 
@@ -179,7 +179,7 @@ namespace SELTANIA.RReportVB
 
 			menuHeader.Text = "Header";
 
-			MenuFooter.Text = "Footer";
+			menuFooter.Text = "Footer";
 
 			itemHeaderReport.Text = "Report";
 			itemHeaderReport.Click += new System.EventHandler(itemHeaderReport_Click);
@@ -196,7 +196,7 @@ namespace SELTANIA.RReportVB
 			itemReportProperties.Text = "Properties";
 			itemReportProperties.Click += new System.EventHandler(itemReportProperties_Click);
 
-			jMenu1.Text = "Objects";
+			menuObjects.Text = "Objects";
 
 			itemCopy.Text = "copy CRTL + C";
 			itemCopy.Click += new System.EventHandler(itemCopy_Click);
@@ -204,8 +204,8 @@ namespace SELTANIA.RReportVB
 			itemCut.Text = "cut   CRTL + X";
 			itemCut.Click += new System.EventHandler(itemCut_Click);
 
-			itempaste.Text = "paste CRTL + V";
-			itempaste.Click += new System.EventHandler(itempaste_Click);
+			itemPaste.Text = "paste CRTL + V";
+			itemPaste.Click += new System.EventHandler(itemPaste_Click);
 
 			menuAdministration.Text = "Administration";
 
@@ -219,8 +219,8 @@ namespace SELTANIA.RReportVB
 			itemPreviewSystem.Click += new System.EventHandler(itemPreviewSystem_Click);
 			itemPreviewSystem.Checked = true;
 
-			itemBrowser.Text = "Settings";
-			itemBrowser.Click += new System.EventHandler(itemBrowser_Click);
+			itemSettings.Text = "Settings";
+			itemSettings.Click += new System.EventHandler(itemSettings_Click);
 
 			itemHelpVB.Text = "Visual Builder";
 			itemHelpVB.Click += new System.EventHandler(itemHelpVB_Click);
@@ -234,7 +234,7 @@ namespace SELTANIA.RReportVB
 			itemBack.Text = "send to back";
 			itemBack.Click += new System.EventHandler(itemBack_Click);
 
-			jMenu4.Text = "Align";
+			menuAlign.Text = "Align";
 
 			itemTop.Text = "top";
 			itemTop.Click += new System.EventHandler(itemTop_Click);
@@ -248,7 +248,7 @@ namespace SELTANIA.RReportVB
 			itemRight.Text = "right";
 			itemRight.Click += new System.EventHandler(itemRight_Click);
 
-			jMenu5.Text = "resize";
+			menuResize.Text = "resize";
 
 			itemWider.Text = "wider";
 			itemWider.Click += new System.EventHandler(itemWider_Click);
@@ -343,55 +343,55 @@ namespace SELTANIA.RReportVB
 			scrollArea.AutoScroll = true;
 			scrollArea.Controls.Add(reportArea);
 						
-			jMenuBar.MenuItems.Add(MenuFile);
-			jMenuBar.MenuItems.Add(jMenu1);
-			jMenuBar.MenuItems.Add(menuAreas);
-			jMenuBar.MenuItems.Add(menuAdministration);
-			jMenuBar.MenuItems.Add(MenuHelp);
-			MenuHelp.MenuItems.Add(itemAbout);
-			MenuHelp.MenuItems.Add(itemHelpVB);
-			MenuHelp.MenuItems.Add(itemHelpRReport);
+			menuBar.MenuItems.Add(menuFile);
+			menuBar.MenuItems.Add(menuObjects);
+			menuBar.MenuItems.Add(menuAreas);
+			menuBar.MenuItems.Add(menuAdministration);
+			menuBar.MenuItems.Add(menuHelp);
+			menuHelp.MenuItems.Add(itemAbout);
+			menuHelp.MenuItems.Add(itemHelpVB);
+			menuHelp.MenuItems.Add(itemHelpRReport);
 
-			MenuFile.MenuItems.Add(itemNew);
-			MenuFile.MenuItems.Add(itemOpen);
-			MenuFile.MenuItems.Add(itemSave);
-			MenuFile.MenuItems.Add(itemSaveAs);
-			MenuFile.MenuItems.Add(itemReportProperties);
-			MenuFile.MenuItems.Add(itemQuit);
+			menuFile.MenuItems.Add(itemNew);
+			menuFile.MenuItems.Add(itemOpen);
+			menuFile.MenuItems.Add(itemSave);
+			menuFile.MenuItems.Add(itemSaveAs);
+			menuFile.MenuItems.Add(itemReportProperties);
+			menuFile.MenuItems.Add(itemQuit);
 
 			menuAreas.MenuItems.Add(itemNewArea);
 			menuAreas.MenuItems.Add(itemDeleteArea);
 			menuAreas.MenuItems.Add(itemBackground);
 			menuAreas.MenuItems.Add(itemGroup);
 			menuAreas.MenuItems.Add(menuHeader);
-			menuAreas.MenuItems.Add(MenuFooter);
+			menuAreas.MenuItems.Add(menuFooter);
 			menuHeader.MenuItems.Add(itemHeaderReport);
 			menuHeader.MenuItems.Add(itemHeaderPage);
-			MenuFooter.MenuItems.Add(itemFooterReport);
-			MenuFooter.MenuItems.Add(itemFooterPage);
+			menuFooter.MenuItems.Add(itemFooterReport);
+			menuFooter.MenuItems.Add(itemFooterPage);
 
-			jMenu1.MenuItems.Add(itemCopy);
-			jMenu1.MenuItems.Add(itemCut);
-			jMenu1.MenuItems.Add(itempaste);
-			jMenu1.MenuItems.Add(itemFront);
-			jMenu1.MenuItems.Add(itemBack);
-			jMenu1.MenuItems.Add(jMenu4);
-			jMenu1.MenuItems.Add(jMenu5);
+			menuObjects.MenuItems.Add(itemCopy);
+			menuObjects.MenuItems.Add(itemCut);
+			menuObjects.MenuItems.Add(itemPaste);
+			menuObjects.MenuItems.Add(itemFront);
+			menuObjects.MenuItems.Add(itemBack);
+			menuObjects.MenuItems.Add(menuAlign);
+			menuObjects.MenuItems.Add(menuResize);
 						
-			menuAdministration.MenuItems.Add(itemBrowser);
+			menuAdministration.MenuItems.Add(itemSettings);
 			menuAdministration.MenuItems.Add(menuPreview);
 			menuPreview.MenuItems.Add(itemPreviewCustom);
 			menuPreview.MenuItems.Add(itemPreviewSystem);
 
-			jMenu4.MenuItems.Add(itemTop);
-			jMenu4.MenuItems.Add(itemBottom);
-			jMenu4.MenuItems.Add(itemLeft);
-			jMenu4.MenuItems.Add(itemRight);
+			menuAlign.MenuItems.Add(itemTop);
+			menuAlign.MenuItems.Add(itemBottom);
+			menuAlign.MenuItems.Add(itemLeft);
+			menuAlign.MenuItems.Add(itemRight);
 
-			jMenu5.MenuItems.Add(itemWider);
-			jMenu5.MenuItems.Add(itemNarrower);
-			jMenu5.MenuItems.Add(itemShorter);
-			jMenu5.MenuItems.Add(itemHigher);
+			menuResize.MenuItems.Add(itemWider);
+			menuResize.MenuItems.Add(itemNarrower);
+			menuResize.MenuItems.Add(itemShorter);
+			menuResize.MenuItems.Add(itemHigher);
 						
 			this.Controls.Add(scrollArea);
 			this.Controls.Add(columnRule);
@@ -424,7 +424,7 @@ namespace SELTANIA.RReportVB
 			for (int i=0; i<lastFilesItem.GetLength(0); i++)
 			if (lastFilesItem[i] != null)
 			{
-				MenuFile.MenuItems.Remove(lastFilesItem[i]);			
+				menuFile.MenuItems.Remove(lastFilesItem[i]);			
 				lastFilesItem[i] = null;
 			}
 
@@ -440,7 +440,7 @@ namespace SELTANIA.RReportVB
 				f.Click += new System.EventHandler(itemFile_actionPerformed);
 				
 
-				MenuFile.MenuItems.Add((MenuItem) f);
+				menuFile.MenuItems.Add(f);
 				lastFilesItem[i] = f;
 			}
 		}
@@ -512,27 +512,27 @@ namespace SELTANIA.RReportVB
 
 		public string[] getAreaNames(bool includeReportHeader, bool includePageHeader) //returns an array with the names of the areas
 		{
-			string[] names0 = new string[100];
+			string[] found = new string[100];
 			int c = 0;
 
 			for (int i=0; i<areas.size(); i++)
 			{
 				RVAreaPanel rap = (RVAreaPanel) areas.elementAt(i);
 
-				if ((rap != (RVAreaPanel) hdrPageArea) || includePageHeader)
-				if ((rap != (RVAreaPanel) footerPageArea) )
-					if ((rap != (RVAreaPanel) footerArea))
-						if ((rap != (RVAreaPanel) backArea))					
-							if (includeReportHeader || (rap != (RVAreaPanel) hdrArea ))
-								names0[c++] = rap.getPropName();
+				if ((rap != hdrPageArea) || includePageHeader)
+				if ((rap != footerPageArea) )
+					if ((rap != footerArea))
+						if ((rap != backArea))					
+							if (includeReportHeader || (rap != hdrArea ))
+								found[c++] = rap.getPropName();
 			}
 
-			string[] names1 = new string[c+1];
-			names1[0] = "";
+			string[] names = new string[c+1];
+			names[0] = "";
 			for (int i=0; i<c; i++)
-				names1[i+1] = names0[i];
+				names[i+1] = found[i];
 
-			return names1;
+			return names;
 		}
 		public RVAreaPanel gethdrArea()
 		{
@@ -687,9 +687,7 @@ namespace SELTANIA.RReportVB
 		
 				private void itemSaveAs_Click(object sender, EventArgs e) //event from the popup menu
 		{
-			FileInfo fileName = null;
-
-			fileName = getFileName("Select File", currentDirName, currentFileName, true);
+			FileInfo fileName = getFileName("Select File", currentDirName, currentFileName, true);
 			if (fileName != null)
 			{
 				string n = fileName.FullName;
@@ -715,9 +713,7 @@ namespace SELTANIA.RReportVB
 		private void itemOpen_Click(object sender, EventArgs e) //event from the popup menu
 		{
 			
-			FileInfo fileName = null;
-
-			fileName = getFileName("Select File to be loaded", currentDirName, currentFileName, false);
+			FileInfo fileName = getFileName("Select File to be loaded", currentDirName, currentFileName, false);
 			if ((fileName != null)&&fileName.Exists)
 			{
 				this.Cursor = Cursors.Default;
@@ -1007,46 +1003,46 @@ namespace SELTANIA.RReportVB
 					if (MessageBox.Show("Do you want to delete " + selectedArea.getPropName() + " ?", "Delete...", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 					return;
 
-					bool e1 = false;
+					bool fixedArea = false;
 					if (selectedArea == hdrArea)
 					{ 
 						itemHeaderReport.Checked = false;
-						e1 = true;
+						fixedArea = true;
 					}
 					
 					if (selectedArea == hdrPageArea)
 					{
 						itemHeaderPage.Checked = false;
-						e1 = true;
+						fixedArea = true;
 					}
 
 					if (selectedArea == footerArea)
 					{
 						itemFooterReport.Checked = false;
-						e1 = true;
+						fixedArea = true;
 					}
 
 					if (selectedArea == footerPageArea)
 					{
 						itemFooterPage.Checked = false;
-						e1 = true;
+						fixedArea = true;
 					}
 					if (selectedArea == backArea)
 					{
 						itemBackground.Checked = false;
-						e1 = true;
+						fixedArea = true;
 					}
 					
-					if (!e1)
+					if (!fixedArea)
 					{ 
                         if (selectedArea.area.runtimeArea.getAreaType() == SELTANIA.RReport.RArea.AREA_GROUP_DETAIL)
 						{
-							RVAreaPanel g2 = findArea(selectedArea.getPropGroup_footer());
-							RVAreaPanel g3 = findArea(selectedArea.getPropGroup_header());
-							if (g2 != null)
-								areas.Remove(g2);
-							if (g3 != null)
-								areas.Remove(g3);							
+							RVAreaPanel groupFooter = findArea(selectedArea.getPropGroup_footer());
+							RVAreaPanel groupHeader = findArea(selectedArea.getPropGroup_header());
+							if (groupFooter != null)
+								areas.Remove(groupFooter);
+							if (groupHeader != null)
+								areas.Remove(groupHeader);							
 						}
 						areas.Remove(selectedArea);
 					}
@@ -1185,7 +1181,7 @@ namespace SELTANIA.RReportVB
 
 			if (preview)
 			if (itemPreviewCustom.Checked)
-			Win = new SELTANIA.RReport.RReportWindow (rep);
+			previewWindow = new SELTANIA.RReport.RReportWindow (rep);
 
 			if (exportToHTML)
 				rep.setDHTMLActive(true);
@@ -1205,11 +1201,11 @@ namespace SELTANIA.RReportVB
 				if (rvrp != backArea)
 				if (rvrp.area.runtimeArea.getLinkedArea() == null)
 				{
-					int rep2=1;
+					int repetitions=1;
 					if ( rvrp.getPropTest_Repetitions() > 0)
-						rep2 = rvrp.getPropTest_Repetitions();
+						repetitions = rvrp.getPropTest_Repetitions();
 				
-					for (int j=0; j<rep2; j++)
+					for (int j=0; j<repetitions; j++)
 					rep.printArea(rvrp.area.runtimeArea);
 				}
 			}
@@ -1219,7 +1215,7 @@ namespace SELTANIA.RReportVB
 			this.Cursor = Cursors.Default;
 			if (preview)
 			if (itemPreviewCustom.Checked)
-				Win.ShowNow();
+				previewWindow.ShowNow();
 
 			if (exportToHTML)
 			{
@@ -1344,12 +1340,12 @@ namespace SELTANIA.RReportVB
 										vTables.addElement (tableName);
 									}
 
-									string [] tables2 = new string [vTables.size()+1];
-									tables2[0] = "";
+									string [] tables = new string [vTables.size()+1];
+									tables[0] = "";
 									for (int i=0; i<vTables.size(); i++)
-									tables2[i+1] = (string)vTables.elementAt(i);
+									tables[i+1] = (string)vTables.elementAt(i);
 
-									RVAreaPanel.setListOfTables(tables2);
+									RVAreaPanel.setListOfTables(tables);
 								
 									for (int i=0; i<areas.size(); i++)
 									{
@@ -1876,74 +1872,74 @@ namespace SELTANIA.RReportVB
 		{
 			try
 			{
-				using (StreamWriter f1 = new StreamWriter (f)) {
+				using (StreamWriter w = new StreamWriter (f)) {
 				
-				f1.WriteLine("REPORT");
-				f1.WriteLine("NAME    =" + name);
-				f1.WriteLine("ACOUNTER=" + areaNameCounter);				
+				w.WriteLine("REPORT");
+				w.WriteLine("NAME    =" + name);
+				w.WriteLine("ACOUNTER=" + areaNameCounter);				
 
 				if (report.getOrientation() == 1)
-				f1.WriteLine("ORIENTAT=HORIZONTAL");
-				f1.WriteLine("WIDTH   =" + SELTANIA.RReport.Util.ToString(report.mPageWidthCM));
-				f1.WriteLine("HEIGHT  =" + SELTANIA.RReport.Util.ToString(report.mPageHeightCM));				
-				f1.WriteLine("LEFT    =" + report.marginLeft);
-				f1.WriteLine("TOP     =" + report.marginTop);	
-				f1.WriteLine("TTFFONTS=" + report.pdfFontsDirectory);				
+				w.WriteLine("ORIENTAT=HORIZONTAL");
+				w.WriteLine("WIDTH   =" + SELTANIA.RReport.Util.ToString(report.mPageWidthCM));
+				w.WriteLine("HEIGHT  =" + SELTANIA.RReport.Util.ToString(report.mPageHeightCM));				
+				w.WriteLine("LEFT    =" + report.marginLeft);
+				w.WriteLine("TOP     =" + report.marginTop);	
+				w.WriteLine("TTFFONTS=" + report.pdfFontsDirectory);				
 
-				f1.WriteLine("BOTTOM  =" + report.marginBottom);				
-				f1.WriteLine("RIGHT   =" + report.marginRight);
-				f1.WriteLine("FRAMEMAR=" + report.getPageFrameVerticalMargin());
-				f1.WriteLine("FRAMEHMA=" + report.getPageFrameHorizontalMargin());
-				f1.WriteLine("BCOLOR  =" + RVObject.colorTostring(report.getPageBackground()));
-				f1.WriteLine("IMFORMAT=" + report.exportImagesFormat);				
-				f1.WriteLine("EXPORTDI=" + report.exportDirectory);				
-				f1.WriteLine("PDFFILE =" + getPropPDF_file());
-				f1.WriteLine("RESOLUTI=" + getPropResolution());
+				w.WriteLine("BOTTOM  =" + report.marginBottom);				
+				w.WriteLine("RIGHT   =" + report.marginRight);
+				w.WriteLine("FRAMEMAR=" + report.getPageFrameVerticalMargin());
+				w.WriteLine("FRAMEHMA=" + report.getPageFrameHorizontalMargin());
+				w.WriteLine("BCOLOR  =" + RVObject.colorTostring(report.getPageBackground()));
+				w.WriteLine("IMFORMAT=" + report.exportImagesFormat);				
+				w.WriteLine("EXPORTDI=" + report.exportDirectory);				
+				w.WriteLine("PDFFILE =" + getPropPDF_file());
+				w.WriteLine("RESOLUTI=" + getPropResolution());
 
 				if (getPropPrinter_Dialog())
-				f1.WriteLine("PRDIALOG=1");
-				else f1.WriteLine("PRDIALOG=0");
+				w.WriteLine("PRDIALOG=1");
+				else w.WriteLine("PRDIALOG=0");
 
 				
 				if (report.getDHTMLActive())
-				f1.WriteLine("DHTML   =1");
-				else f1.WriteLine("DHTML   =0");
+				w.WriteLine("DHTML   =1");
+				else w.WriteLine("DHTML   =0");
 
 				if (report.isPrintingDisabled())
-				f1.WriteLine("DISABLE =1");
-				else f1.WriteLine("DISABLE =0");
+				w.WriteLine("DISABLE =1");
+				else w.WriteLine("DISABLE =0");
 
-				f1.WriteLine("DATEF   =" + report.getDateFormat());
-				f1.WriteLine("DB      =" + report.getDBString());
-				f1.WriteLine("DBPROV  =" + report.getDBConProvider());
-				f1.WriteLine("DBASSEM =" + report.getDBConAssembly());
-				f1.WriteLine("DBCLASS =" + report.getDBConClass());
+				w.WriteLine("DATEF   =" + report.getDateFormat());
+				w.WriteLine("DB      =" + report.getDBString());
+				w.WriteLine("DBPROV  =" + report.getDBConProvider());
+				w.WriteLine("DBASSEM =" + report.getDBConAssembly());
+				w.WriteLine("DBCLASS =" + report.getDBConClass());
 				
 				if (DBAccess)
-				f1.WriteLine("DBSOURCE=1");
-				else f1.WriteLine("DBSOURCE=0");
+				w.WriteLine("DBSOURCE=1");
+				else w.WriteLine("DBSOURCE=0");
 				
 				if (report.getPageFrameStyle() == null)
-					f1.WriteLine("FRAME   =0");
+					w.WriteLine("FRAME   =0");
 				else
 				{
-					f1.WriteLine("FRAME   =1");
-					f1.WriteLine("FRCOLOR =" + RVObject.colorTostring(report.getPageFrameStyle().getColor()));
-					f1.WriteLine("FRSTYLE =" + report.getPageFrameStyle().getType());
-					f1.WriteLine("FRWIDTH =" + report.getPageFrameStyle().getWidth());
+					w.WriteLine("FRAME   =1");
+					w.WriteLine("FRCOLOR =" + RVObject.colorTostring(report.getPageFrameStyle().getColor()));
+					w.WriteLine("FRSTYLE =" + report.getPageFrameStyle().getType());
+					w.WriteLine("FRWIDTH =" + report.getPageFrameStyle().getWidth());
 				}
-				f1.WriteLine("--- END REPORT HEADER---");
+				w.WriteLine("--- END REPORT HEADER---");
 				
-				if (itemHeaderReport.Checked) f1.WriteLine("AREA    =HEADER VISIBLE"); else f1.WriteLine("AREA    =HEADER HIDDEN");
-				hdrArea.export(f1);
-				f1.WriteLine("--- END AREA ---");
-				if (itemHeaderPage.Checked) f1.WriteLine("AREA    =HPAGE VISIBLE"); else f1.WriteLine("AREA    =HPAGE HIDDEN");
-				hdrPageArea.export(f1);
-				f1.WriteLine("--- END AREA ---");
+				if (itemHeaderReport.Checked) w.WriteLine("AREA    =HEADER VISIBLE"); else w.WriteLine("AREA    =HEADER HIDDEN");
+				hdrArea.export(w);
+				w.WriteLine("--- END AREA ---");
+				if (itemHeaderPage.Checked) w.WriteLine("AREA    =HPAGE VISIBLE"); else w.WriteLine("AREA    =HPAGE HIDDEN");
+				hdrPageArea.export(w);
+				w.WriteLine("--- END AREA ---");
 				
-				if (itemBackground.Checked) f1.WriteLine("AREA    =BACK VISIBLE"); else f1.WriteLine("AREA    =BACK HIDDEN");
-				backArea.export(f1);
-				f1.WriteLine("--- END AREA ---");
+				if (itemBackground.Checked) w.WriteLine("AREA    =BACK VISIBLE"); else w.WriteLine("AREA    =BACK HIDDEN");
+				backArea.export(w);
+				w.WriteLine("--- END AREA ---");
                 for (int i=0; i<areas.size(); i++)
 				{
 					
@@ -1954,22 +1950,22 @@ namespace SELTANIA.RReportVB
 					if (rap != footerArea)
 					if (rap != backArea)
 					{
-						f1.WriteLine("AREA");
-						rap.export(f1);
-						f1.WriteLine("--- END AREA ---");
+						w.WriteLine("AREA");
+						rap.export(w);
+						w.WriteLine("--- END AREA ---");
 					}
 
 				}					
 				
-				if (itemFooterPage.Checked) f1.WriteLine("AREA    =FPAGE VISIBLE"); else f1.WriteLine("AREA    =FPAGE HIDDEN");
-				footerPageArea.export(f1);
-				f1.WriteLine("--- END AREA ---");
+				if (itemFooterPage.Checked) w.WriteLine("AREA    =FPAGE VISIBLE"); else w.WriteLine("AREA    =FPAGE HIDDEN");
+				footerPageArea.export(w);
+				w.WriteLine("--- END AREA ---");
 				
-				if (itemFooterReport.Checked) f1.WriteLine("AREA    =FOOTER VISIBLE"); else f1.WriteLine("AREA    =FOOTER HIDDEN");
-				footerArea.export(f1);
-				f1.WriteLine("--- END AREA ---");
+				if (itemFooterReport.Checked) w.WriteLine("AREA    =FOOTER VISIBLE"); else w.WriteLine("AREA    =FOOTER HIDDEN");
+				footerArea.export(w);
+				w.WriteLine("--- END AREA ---");
 				
-				f1.Close();	
+				w.Close();	
 				}
 				return true;
 			}
@@ -1990,7 +1986,7 @@ namespace SELTANIA.RReportVB
 			itemPreviewCustom.Checked = ! itemPreviewSystem.Checked;
 		}
 
-		private void itempaste_Click(object sender, System.EventArgs e)
+		private void itemPaste_Click(object sender, System.EventArgs e)
 		{
 			if (selectedArea != null)
 			selectedArea.area.pasteSelected();
@@ -2168,7 +2164,7 @@ namespace SELTANIA.RReportVB
 			return false;
 		}
 
-		private void itemBrowser_Click(object sender, System.EventArgs e)
+		private void itemSettings_Click(object sender, System.EventArgs e)
 		{
 			settingsForm.TopMost = true;
 			settingsForm.myShow ();
@@ -2329,26 +2325,26 @@ namespace SELTANIA.RReportVB
 			if (areas.Contains(footerArea) && ((before == footerArea) || (before == footerPageArea) || (before == backArea)))
 				before = footerArea;
 
-			RVAreaPanel rap1 = new RVAreaPanel();
-			rap1.setPropName("Group " + areaNameCounter + " detail");
-			rap1.area.runtimeArea.setAreaType(SELTANIA.RReport.RArea.AREA_GROUP_DETAIL);
-			rap1.area.report = this;
+			RVAreaPanel groupDetail = new RVAreaPanel();
+			groupDetail.setPropName("Group " + areaNameCounter + " detail");
+			groupDetail.area.runtimeArea.setAreaType(SELTANIA.RReport.RArea.AREA_GROUP_DETAIL);
+			groupDetail.area.report = this;
 
-			RVAreaPanel rap2 = new RVAreaPanel();
-			rap2.setPropName("Group " + areaNameCounter + " header");
-			rap2.area.runtimeArea.setAreaType(SELTANIA.RReport.RArea.AREA_GROUP_HEADER);
-			rap2.area.report = this;
+			RVAreaPanel groupHeader = new RVAreaPanel();
+			groupHeader.setPropName("Group " + areaNameCounter + " header");
+			groupHeader.area.runtimeArea.setAreaType(SELTANIA.RReport.RArea.AREA_GROUP_HEADER);
+			groupHeader.area.report = this;
 
-			RVAreaPanel rap3 = new RVAreaPanel();
-			rap3.area.runtimeArea.setAreaType(SELTANIA.RReport.RArea.AREA_GROUP_FOOTER);
-			rap3.setPropName("Group " + areaNameCounter + " footer");
-			rap3.area.report = this;
+			RVAreaPanel groupFooter = new RVAreaPanel();
+			groupFooter.area.runtimeArea.setAreaType(SELTANIA.RReport.RArea.AREA_GROUP_FOOTER);
+			groupFooter.setPropName("Group " + areaNameCounter + " footer");
+			groupFooter.area.report = this;
 
-			rap1.setPropGroup_footer(rap3.area.runtimeArea.getName());
-			rap1.setPropGroup_header(rap2.area.runtimeArea.getName());
+			groupDetail.setPropGroup_footer(groupFooter.area.runtimeArea.getName());
+			groupDetail.setPropGroup_header(groupHeader.area.runtimeArea.getName());
 			areaNameCounter=areaNameCounter+1;
-			addArea(rap2,before,2);
-			addArea(rap1,before,3);addArea(rap3,before,2);
+			addArea(groupHeader,before,2);
+			addArea(groupDetail,before,3);addArea(groupFooter,before,2);
 			updateAreas();
 		}
         private static Splash splash = new Splash();

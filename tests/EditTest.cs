@@ -24,7 +24,7 @@ public class EditTest
 		f.setPropEvaluate(true);
 		select(f);
 		Ui.call(w, "itemCopy_Click", null, EventArgs.Empty);
-		Ui.call(w, "itempaste_Click", null, EventArgs.Empty);
+		Ui.call(w, "itemPaste_Click", null, EventArgs.Empty);
 		Assert.Equal(2, area.objects.size());
 		RVField copy = (RVField) area.objects.elementAt(1);
 		Assert.Equal(new object[] {"Total", 3, true}, new object[] {copy.getPropValue(), copy.getPropMax_Chars(), copy.getPropEvaluate()});

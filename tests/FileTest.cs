@@ -66,7 +66,7 @@ public class FileTest
 		w.exportFile(f);
 		Ui.call(w, "addLastReport", f);
 		w.setPropName("Other");
-		MenuItem file = (MenuItem) Ui.field(w, "MenuFile");
+		MenuItem file = (MenuItem) Ui.field(w, "menuFile");
 		RMenuItem item = (RMenuItem) file.MenuItems[file.MenuItems.Count - 1];
 		Assert.Equal("FILE" + f, item.UserData);
 		item.PerformClick();

@@ -99,7 +99,7 @@ public class RuntimeTest
 		Assert.Contains("preview", Ui.messages);
 		Ui.call(w, "itemPreviewCustom_Click", null, EventArgs.Empty);
 		Ui.call(w, "printReport", true, false, false, false);
-		RReportWindow win = (RReportWindow) Ui.field(w, "Win");
+		RReportWindow win = (RReportWindow) Ui.field(w, "previewWindow");
 		Assert.True(win.Visible);
 		Assert.Equal("Page 1 of 4", ((Label) Ui.field(win, "lblPage")).Text);
 		win.Close();
