@@ -7,7 +7,7 @@ namespace SELTANIA.RReportVB
 	/** a text with a button that edits it in a larger window (an area's SQL) **/
 	internal class RLargeTextField : Panel
 	{
-		public RFieldListener liste = null;
+		public RFieldListener listener = null;
 		private TextBox val = new TextBox();
 		private Button btn = new Button();
 
@@ -31,7 +31,7 @@ namespace SELTANIA.RReportVB
 
 		private void val_lostfocus(object sender, EventArgs e)
 		{
-			if (liste != null) liste.RFieldChanged(this, Name);
+			if (listener != null) listener.RFieldChanged(this, Name);
 		}
 
 		private void btn_actionPerformed(object sender, EventArgs e)
@@ -43,14 +43,14 @@ namespace SELTANIA.RReportVB
 				if (editor.cancelled) return;
 				setText(editor.getText());
 			}
-			if (liste != null) liste.RFieldChanged(this, Name);
+			if (listener != null) listener.RFieldChanged(this, Name);
 		}
 	}
 
 	/** a font, chosen in the font dialog **/
 	internal class RFontField : Panel
 	{
-		public RFieldListener liste = null;
+		public RFieldListener listener = null;
 		private Font font = new Font("Arial", 10);
 		private TextBox val = new TextBox();
 		private Button btn = new Button();
@@ -82,14 +82,14 @@ namespace SELTANIA.RReportVB
 			d.Font = font;
 			if (d.ShowDialog() != DialogResult.OK) return;
 			setMyFont(d.Font);
-			if (liste != null) liste.RFieldChanged(this, Name);
+			if (listener != null) listener.RFieldChanged(this, Name);
 		}
 	}
 
 	/** a file path, typed or chosen in a file dialog **/
 	internal class RFileField : Panel
 	{
-		public RFieldListener liste = null;
+		public RFieldListener listener = null;
 		private TextBox val = new TextBox();
 		private Button btn = new Button();
 
@@ -114,7 +114,7 @@ namespace SELTANIA.RReportVB
 
 		private void val_lostfocus(object sender, EventArgs e)
 		{
-			if (liste != null) liste.RFieldChanged(this, Name);
+			if (listener != null) listener.RFieldChanged(this, Name);
 		}
 
 		private void btn_actionPerformed(object sender, EventArgs e)
@@ -123,7 +123,7 @@ namespace SELTANIA.RReportVB
 			d.FileName = getFile();
 			if (d.ShowDialog() != DialogResult.OK) return;
 			setFile(d.FileName);
-			if (liste != null) liste.RFieldChanged(this, Name);
+			if (listener != null) listener.RFieldChanged(this, Name);
 		}
 	}
 

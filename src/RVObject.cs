@@ -329,7 +329,7 @@ namespace SELTANIA.RReportVB
 					if (resizing) selected = true;
 					if (propertiesF.Visible)
 					{
-                        if (propertiesF.currentobject != this)
+                        if (propertiesF.currentObject != this)
                         {
                             updateCM();
                             propertiesF.setObject(this);

@@ -11,13 +11,13 @@ namespace SELTANIA.RReportVB
     internal class propertiesForm:Form, RFieldListener
     {
 
-		private Panel jScrollPane1 = new Panel();
+		private Panel scrollPane = new Panel();
 		private Panel buttonPanel = new Panel();
 		private Button btnClose = new Button();
 		Panel fieldsArea = new Panel();
 
 		Type currentClass;
-		internal object currentobject = null;
+		internal object currentObject = null;
 
 		Vector components = new Vector();
 		Vector methodsREAD = new Vector();
@@ -64,8 +64,8 @@ namespace SELTANIA.RReportVB
 			btnClose.Location = new Point(90, 5);
 			btnClose.Text = "Close";
 
-			jScrollPane1.BorderStyle = BorderStyle.Fixed3D;
-			jScrollPane1.AutoScroll = true;
+			scrollPane.BorderStyle = BorderStyle.Fixed3D;
+			scrollPane.AutoScroll = true;
 
 			Text = "Properties";
 
@@ -80,10 +80,10 @@ namespace SELTANIA.RReportVB
 
 			fieldsArea.Location = new Point(0, 0);
 
-			jScrollPane1.Controls.Add(fieldsArea);
+			scrollPane.Controls.Add(fieldsArea);
 
-			jScrollPane1.Dock = DockStyle.Fill;
-			Controls.Add(jScrollPane1);
+			scrollPane.Dock = DockStyle.Fill;
+			Controls.Add(scrollPane);
 
 			buttonPanel.Dock = DockStyle.Bottom;
 			Controls.Add(buttonPanel);
@@ -93,7 +93,7 @@ namespace SELTANIA.RReportVB
 
 
 			BackColor = Color.LightGray;
-			jScrollPane1.BackColor = Color.LightGray;
+			scrollPane.BackColor = Color.LightGray;
 		}
 
 		void loadComponent(object c, MethodInfo m)
@@ -105,12 +105,12 @@ namespace SELTANIA.RReportVB
 				var textBox = (TextBox)c;
 				try
 				{
-					var result = m.Invoke(currentobject, null);
+					var result = m.Invoke(currentObject, null);
 					if (result is double)
 					{
 						var d = (double)result;
 						d = Math.Round(d * 1000);
-						result = (double)d / 1000;
+						result = d / 1000;
 
 						textBox.Text = ((double)result).ToString(System.Globalization.NumberFormatInfo
 						  .InvariantInfo);
@@ -135,7 +135,7 @@ namespace SELTANIA.RReportVB
 				var ltField = (RLargeTextField)c;
 				try
 				{
-					var result = m.Invoke(currentobject, null);
+					var result = m.Invoke(currentObject, null);
 					ltField.setText(result.ToString());
 				}
 				catch (Exception e)
@@ -149,7 +149,7 @@ namespace SELTANIA.RReportVB
 				var comboBox = (ComboBox)c;
 				try
 				{
-					bool result = (bool)m.Invoke(currentobject, null);
+					bool result = (bool)m.Invoke(currentObject, null);
 
 					if (result) comboBox.SelectedIndex = 0;
 					else comboBox.SelectedIndex = 1;
@@ -165,7 +165,7 @@ namespace SELTANIA.RReportVB
 				var comboBox = (ComboBox)c;
 				try
 				{
-					var result = m.Invoke(currentobject, null);
+					var result = m.Invoke(currentObject, null);
 					var i = (int)result;
 
 					if (i >= 0 && i < comboBox.Items.Count) comboBox.SelectedIndex = i;
@@ -181,7 +181,7 @@ namespace SELTANIA.RReportVB
 				var comboBox = (ComboBox)c;
 				try
 				{
-					var result = m.Invoke(currentobject, null);
+					var result = m.Invoke(currentObject, null);
 					var s = (string)result;
 
 					comboBox.SelectedItem = s;
@@ -197,7 +197,7 @@ namespace SELTANIA.RReportVB
 				var fontField = (RFontField)c;
 				try
 				{
-					var result = m.Invoke(currentobject, null);
+					var result = m.Invoke(currentObject, null);
 					fontField.setMyFont((Font)result);
 				}
 				catch (Exception e)
@@ -211,7 +211,7 @@ namespace SELTANIA.RReportVB
 				var fileField = (RFileField)c;
 				try
 				{
-					var result = m.Invoke(currentobject, null);
+					var result = m.Invoke(currentObject, null);
 
 					if (result != null)
 					{
@@ -230,7 +230,7 @@ namespace SELTANIA.RReportVB
 				var colorField = (RColorField)c;
 				try
 				{
-					var result = m.Invoke(currentobject, null);
+					var result = m.Invoke(currentObject, null);
 					colorField.setColor((Color)result);
 				}
 				catch (Exception e)
@@ -291,7 +291,7 @@ namespace SELTANIA.RReportVB
 
 				try
 				{
-					writeMethod.Invoke(currentobject, arguments);
+					writeMethod.Invoke(currentObject, arguments);
 				}
 				catch (Exception e)
 				{
@@ -308,7 +308,7 @@ namespace SELTANIA.RReportVB
 
 				try
 				{
-					writeMethod.Invoke(currentobject, arguments);
+					writeMethod.Invoke(currentObject, arguments);
 				}
 				catch (Exception e)
 				{
@@ -327,7 +327,7 @@ namespace SELTANIA.RReportVB
 
 				try
 				{
-					writeMethod.Invoke(currentobject, arguments);
+					writeMethod.Invoke(currentObject, arguments);
 				}
 				catch (Exception e)
 				{
@@ -339,11 +339,11 @@ namespace SELTANIA.RReportVB
 			{
 				var comboBox = (ComboBox)c;
 				var arguments = new object[1];
-				arguments[0] = Convert.ToInt32(comboBox.SelectedIndex);
+				arguments[0] = comboBox.SelectedIndex;
 
 				try
 				{
-					writeMethod.Invoke(currentobject, arguments);
+					writeMethod.Invoke(currentObject, arguments);
 				}
 				catch (Exception e)
 				{
@@ -359,7 +359,7 @@ namespace SELTANIA.RReportVB
 
 				try
 				{
-					writeMethod.Invoke(currentobject, arguments);
+					writeMethod.Invoke(currentObject, arguments);
 				}
 				catch (Exception e)
 				{
@@ -374,7 +374,7 @@ namespace SELTANIA.RReportVB
 				arguments[0] = fontField.getMyFont();
 				try
 				{
-					writeMethod.Invoke(currentobject, arguments);
+					writeMethod.Invoke(currentObject, arguments);
 				}
 				catch (Exception e)
 				{
@@ -396,7 +396,7 @@ namespace SELTANIA.RReportVB
 						arguments[0] = new FileInfo(fileField.getFile());
 				try
 				{
-					writeMethod.Invoke(currentobject, arguments);
+					writeMethod.Invoke(currentObject, arguments);
 				}
 				catch (Exception e)
 				{
@@ -413,7 +413,7 @@ namespace SELTANIA.RReportVB
 				arguments[0] = colorField.getColor();
 				try
 				{
-					writeMethod.Invoke(currentobject, arguments);
+					writeMethod.Invoke(currentObject, arguments);
 				}
 				catch (Exception e)
 				{
@@ -430,17 +430,17 @@ namespace SELTANIA.RReportVB
 		{
 			Type thisClass = obj.GetType();
 			currentClass = thisClass;
-			currentobject = obj;
+			currentObject = obj;
 
 			var fields = new Vector();
 
-			int num_inv = 0;
-			int invisible = 0; //Die folgenden Member sind je nach AREA_TYPE nicht sichtbar:
+			int hiddenInAreas = 0;
+			int areaType = 0; //Die folgenden Member sind je nach AREA_TYPE nicht sichtbar:
 
 			if (obj is RVAreaPanel)
 			{
 				var va = (RVAreaPanel)obj;
-				invisible = va.area.runtimeArea.getAreaType();
+				areaType = va.area.runtimeArea.getAreaType();
 			}
 
 			Text = "Properties";
@@ -464,34 +464,34 @@ namespace SELTANIA.RReportVB
 				var s = methods[i].Name;
 				if (s.IndexOf("getProp") == 0)
 				{
-					var s1 = s.Substring(7);
+					var propName = s.Substring(7);
 
-					num_inv = 0;
+					hiddenInAreas = 0;
 
 					for (var j = 0; j < invisibleProperties.GetLength(0); j++)
 					{
-						if (invisibleProperties[j, 0].CompareTo(s1) == 0)
+						if (invisibleProperties[j, 0].CompareTo(propName) == 0)
 						{
-							num_inv = Convert.ToInt32(invisibleProperties[j, 1]);
+							hiddenInAreas = Convert.ToInt32(invisibleProperties[j, 1]);
 							break;
 						}
 					}
 
-					if ((num_inv & invisible) == 0)
+					if ((hiddenInAreas & areaType) == 0)
 					{
 
 						/* sort fields */
 
-						long k;
+						int k;
 						for (k = 0; k < fields.size(); k++)
 						{
 
-							var method = (MethodInfo)fields[(int)k];
+							var method = (MethodInfo)fields[k];
 							var prop = method.Name.Substring(7);
-							if (s1.CompareTo(prop) < 0)
+							if (propName.CompareTo(prop) < 0)
 							{
 
-								fields.Insert((int)k, methods[i]);
+								fields.Insert(k, methods[i]);
 								k = -1;
 								break;
 							}
@@ -513,32 +513,32 @@ namespace SELTANIA.RReportVB
 
 				if (s.IndexOf("getProp") == 0)
 				{
-					string s1 = s.Substring(7);
+					string propName = s.Substring(7);
 
-					string s2 = s1;
-					int pos = s2.IndexOf("_");
-					if (pos >= 0) s2 = s2.Substring(0, pos) + " " + s2.Substring(pos + 1);
-					pos = s2.IndexOf("_");
-					if (pos >= 0) s2 = s2.Substring(0, pos) + " " + s2.Substring(pos + 1);
+					string labelText = propName;
+					int pos = labelText.IndexOf("_");
+					if (pos >= 0) labelText = labelText.Substring(0, pos) + " " + labelText.Substring(pos + 1);
+					pos = labelText.IndexOf("_");
+					if (pos >= 0) labelText = labelText.Substring(0, pos) + " " + labelText.Substring(pos + 1);
 
 
 					bool noProp = false;
-					if (s1.CompareTo("DB_sel_field") == 0) if (obj is RVObject)
+					if (propName.CompareTo("DB_sel_field") == 0) if (obj is RVObject)
 							if (((RVObject)obj).getDBAware() == false) noProp = true;
 
-					if (s1.CompareTo("DB_list_fields") == 0) if (obj is RVObject)
+					if (propName.CompareTo("DB_list_fields") == 0) if (obj is RVObject)
 							if (((RVObject)obj).getDBAware() == false) noProp = true;
 
 					if (!noProp)
 					{
 
 						var label = new Label();
-						var temp = " ..............................";
-						label.Text = s2 + temp;
+						var dots = " ..............................";
+						label.Text = labelText + dots;
 						while (label.PreferredWidth > lab_width)
 						{
-							temp = temp.Substring(0, temp.Length - 1);
-							label.Text = s2 + temp;
+							dots = dots.Substring(0, dots.Length - 1);
+							label.Text = labelText + dots;
 						}
 
 						label.Location = new Point(5, y);
@@ -558,7 +558,7 @@ namespace SELTANIA.RReportVB
 
 							try
 							{
-								lm = currentClass.GetMethod("getList" + s1, argument_types);
+								lm = currentClass.GetMethod("getList" + propName, argument_types);
 								if (lm != null) list = (string[])lm.Invoke(obj, arguments);
 							}
 							catch (Exception e)
@@ -575,7 +575,7 @@ namespace SELTANIA.RReportVB
 							var comboBox = new ComboBox();
 							comboBox.Location = new Point(5 + lab_width, y);
 							comboBox.Size = new Size(lab_width, lab_height);
-							comboBox.Name = s1;
+							comboBox.Name = propName;
 							comboBox.SelectedIndexChanged += combochanged;
 							fieldsArea.Controls.Add(comboBox);
 
@@ -600,16 +600,16 @@ namespace SELTANIA.RReportVB
 								if (s.IndexOf("getPropDB_sel_table") == 0)
 								{
 									textField = new RLargeTextField(150);
-									((RLargeTextField)textField).liste = this;
-									textField.Name = s1;
+									((RLargeTextField)textField).listener = this;
+									textField.Name = propName;
 								}
 								else
 								{
 									textField = new TextBox();
 									((TextBox)textField).LostFocus += lostfocus;
-									textField.Name = s1;
-									if (s1.CompareTo("Group_header") == 0) textField.Enabled = false;
-									if (s1.CompareTo("Group_footer") == 0) textField.Enabled = false;
+									textField.Name = propName;
+									if (propName.CompareTo("Group_header") == 0) textField.Enabled = false;
+									if (propName.CompareTo("Group_footer") == 0) textField.Enabled = false;
 								}
 
 								textField.Location = new Point(5 + lab_width, y);
@@ -627,7 +627,7 @@ namespace SELTANIA.RReportVB
 							var comboBox = new ComboBox();
 							comboBox.Location = new Point(5 + lab_width, y);
 							comboBox.Size = new Size(lab_width, lab_height);
-							comboBox.Name = s1;
+							comboBox.Name = propName;
 							comboBox.SelectedIndexChanged += combochanged;
 							fieldsArea.Controls.Add(comboBox);
 
@@ -644,8 +644,8 @@ namespace SELTANIA.RReportVB
 							var fontField = new RFontField();
 							fontField.Location = new Point(5 + lab_width, y);
 							fontField.Size = new Size(lab_width, lab_height);
-							fontField.Name = s1;
-							fontField.liste = this;
+							fontField.Name = propName;
+							fontField.listener = this;
 							fieldsArea.Controls.Add(fontField);
 
 							components.addElement(fontField);
@@ -661,8 +661,8 @@ namespace SELTANIA.RReportVB
 							var fileField = new RFileField(dirOnly, 150);
 							fileField.Location = new Point(5 + lab_width, y);
 							fileField.Size = new Size(lab_width, lab_height);
-							fileField.Name = s1;
-							fileField.liste = this;
+							fileField.Name = propName;
+							fileField.listener = this;
 							fieldsArea.Controls.Add(fileField);
 
 							components.addElement(fileField);
@@ -676,8 +676,8 @@ namespace SELTANIA.RReportVB
 							var colorField = new RColorField();
 							colorField.Location = new Point(5 + lab_width, y);
 							colorField.Size = new Size(lab_width, lab_height);
-							colorField.Name = s1;
-							colorField.liste = this;
+							colorField.Name = propName;
+							colorField.listener = this;
 							fieldsArea.Controls.Add(colorField);
 
 							components.addElement(colorField);
@@ -703,9 +703,9 @@ namespace SELTANIA.RReportVB
 
 		void btnApply_actionPerformed(Object sender, EventArgs e)
 		{
-			if (currentobject is RVReport) ((RVReport)currentobject).resizeReport();
-			if (currentobject is RVAreaPanel) ((RVAreaPanel)currentobject).Refresh();
-			if (currentobject is RVObject) ((RVObject)currentobject).area.areaPanel.Refresh();
+			if (currentObject is RVReport) ((RVReport)currentObject).resizeReport();
+			if (currentObject is RVAreaPanel) ((RVAreaPanel)currentObject).Refresh();
+			if (currentObject is RVObject) ((RVObject)currentObject).area.areaPanel.Refresh();
 			reloadComponents();
 		}
 
@@ -763,10 +763,10 @@ namespace SELTANIA.RReportVB
 		RColorSelector sel;
 
 		TextBox val = new TextBox();
-		TextBox ex = new TextBox();
+		TextBox sample = new TextBox();
 		Button btn = new Button();
 
-		public RFieldListener liste = null;
+		public RFieldListener listener = null;
 
 		public RColorField() {
 
@@ -784,16 +784,16 @@ namespace SELTANIA.RReportVB
 
 			btn.Click += btn_actionPerformed;
 
-			ex.Location = new Point(72, 0);                      
-			ex.Size = new Size(8, 20);                           
-			ex.Enabled = false;
+			sample.Location = new Point(72, 0);                      
+			sample.Size = new Size(8, 20);                           
+			sample.Enabled = false;
 
 			btn.Location = new Point(80, 0);                     
 			btn.Size = new Size(50, 20);                         
 
 
 			Controls.Add(val);
-			Controls.Add(ex);
+			Controls.Add(sample);
 			Controls.Add(btn);
 		}
 
@@ -815,9 +815,9 @@ namespace SELTANIA.RReportVB
 			} 
 			catch(Exception e) {
 				Console.Write(e.Message);
-				color = ex.BackColor; // the last valid colour stays
+				color = sample.BackColor; // the last valid colour stays
 			}
-			ex.BackColor = color;
+			sample.BackColor = color;
 		}
 
 		public void setColor(Color c) {
@@ -828,14 +828,14 @@ namespace SELTANIA.RReportVB
 			var w = r * 256 * 256 + g * 256 + b;
 			var s = Convert.ToString(w, 16);
 			val.Text = s;
-			ex.BackColor = c;
+			sample.BackColor = c;
 		}
 
 		public Color getColor() {
 			if(val.Text.Length == 0)
 				return Color.White;
 			else
-				return ex.BackColor;
+				return sample.BackColor;
 		}
 
 		public string getColorText() {
@@ -844,8 +844,8 @@ namespace SELTANIA.RReportVB
 
 		void val_lostfocus(Object sender, EventArgs e) {
 			setLabelColor();
-			if(liste!=null)
-				liste.RFieldChanged(this, GetType().Name);
+			if(listener!=null)
+				listener.RFieldChanged(this, GetType().Name);
 		}
 
 		void btn_actionPerformed(Object sender, EventArgs e) {
@@ -854,8 +854,8 @@ namespace SELTANIA.RReportVB
 			sel.ShowDialog();
 			if(!sel.cancelled) {
 				setColorText(sel.colorSelected);
-				if(liste != null)
-					liste.RFieldChanged(this, GetType().Name);
+				if(listener != null)
+					listener.RFieldChanged(this, GetType().Name);
 				Refresh();
 			}
 		}
