@@ -194,15 +194,15 @@ public class RVArea : System.Windows.Forms.Panel
 					objects.RemoveAt(n);
 					objects.Insert(0,rv);
 		
-					Control[] contrlArr=new Control[this.Controls.Count];
+					Control[] reordered=new Control[this.Controls.Count];
 					
 					this.Controls.Remove(rv);
-					contrlArr[0]=rv;
-					for (int i=1;i<contrlArr.GetLength(0);i++)
-						contrlArr[i]=this.Controls[i-1];
+					reordered[0]=rv;
+					for (int i=1;i<reordered.GetLength(0);i++)
+						reordered[i]=this.Controls[i-1];
 					
-					for (int i=0;i<contrlArr.GetLength(0);i++)
-						this.Controls.Add(contrlArr[i]);
+					for (int i=0;i<reordered.GetLength(0);i++)
+						this.Controls.Add(reordered[i]);
 					rv.BringToFront(); // Mono leaves a control that is added again where it is
 					
 					rv.selected=false;
@@ -417,7 +417,7 @@ public class RVArea : System.Windows.Forms.Panel
 		}
 		
 		public void deSelect()
-		{	bool somethigSelected=false;
+		{	bool somethingSelected=false;
 	
 				for (int n=objects.size()-1;n>=0;n--)
 				{
@@ -426,11 +426,11 @@ public class RVArea : System.Windows.Forms.Panel
 					if (rv.selected)
 					{
 						rv.selected=false;
-						somethigSelected=true;
+						somethingSelected=true;
 					}
 				}
 
-			if (somethigSelected)
+			if (somethingSelected)
 				this.refresh();
 		}
 

@@ -75,23 +75,23 @@ private void mouseExited(object sender, EventArgs e)  {
 
 private void mouseMoved(object sender, MouseEventArgs e) {
   if(sender == area && RVObject.dragging && RVObject.draggedObject != null)  {
-    int d = (int) (e.X - RVObject.draggedObject.xpixels);
-    int f = (int) (e.Y - RVObject.draggedObject.ypixels);
-    area.moveSelected(d,f);
+    int dx = (int) (e.X - RVObject.draggedObject.xpixels);
+    int dy = (int) (e.Y - RVObject.draggedObject.ypixels);
+    area.moveSelected(dx,dy);
 	}
 
   if(sender == dragPanel) {
 	if(!resizing) return;
     int pos = e.Y;
     int dif = pos-resizingY;
-    int z = Size.Height + dif;
-    if(z < btnName.Size.Height + dragPanel.Size.Height) 
-      z = btnName.Size.Height + dragPanel.Size.Height;
+    int newHeight = Size.Height + dif;
+    if(newHeight < btnName.Size.Height + dragPanel.Size.Height) 
+      newHeight = btnName.Size.Height + dragPanel.Size.Height;
       
-    area.runtimeArea.height = (double) (z - 20) / area.report.getPropResolution(); 
+    area.runtimeArea.height = (double) (newHeight - 20) / area.report.getPropResolution(); 
     area.runtimeArea.layoutHeight = area.runtimeArea.height;
     	
-    Size = new Size(Size.Width, z);
+    Size = new Size(Size.Width, newHeight);
     area.report.resizeReport();    
   }
 
@@ -192,8 +192,8 @@ public void setPropDB_sel_table(string n) {
 
   
        int i=1;
-       foreach (System.Data.DataRow myProperty in drCol) {
-           listOfFields[i] = (string) myProperty["ColumnName"];
+       foreach (System.Data.DataRow column in drCol) {
+           listOfFields[i] = (string) column["ColumnName"];
            i++;
        }
        dr.Close();
@@ -328,7 +328,7 @@ public void export(System.IO.StreamWriter o) {
 	  o.WriteLine("FRTYPE  =" + area.runtimeArea.getFrameType());
 	  o.WriteLine("FRCOLOR =" + RVObject.colorTostring(area.runtimeArea.getFrameStyle().getColor()));
 	  o.WriteLine("FRSTYLE =" + area.runtimeArea.getFrameStyle().getType());
-	  o.WriteLine("FRWIDTH =" + SELTANIA.RReport.Util.ToString((double) area.runtimeArea.getFrameStyle().getWidth()));
+	  o.WriteLine("FRWIDTH =" + SELTANIA.RReport.Util.ToString(area.runtimeArea.getFrameStyle().getWidth()));
 	  
 	  if(getPropRSource().Length > 0) o.WriteLine("RSOURCEN=" + getPropRSource());
      

@@ -94,7 +94,6 @@ namespace SELTANIA.RReportVB {
 
 		internal override void cloneFields(RVObject copy) {
 			base.cloneFields(copy);
-			RVBarcoding newO = (RVBarcoding)copy;
 		}
 
 		public string getPropCode() { return rObject.barcode.Code;}

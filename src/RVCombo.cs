@@ -108,25 +108,25 @@ namespace SELTANIA.RReportVB {
 		public void setPropKey_Color(Color c) { rObject.KeyFontColor = c;}
 
 		public string getPropKeys_List() {
-			string s2 = "";
+			string list = "";
 			for (int i=0; i<rObject.Keys.GetLength(0); i++)
 			{
 				if (i > 0) {
-					s2 +="|";
+					list +="|";
 				}
-				s2 += rObject.Keys[i] ;
+				list += rObject.Keys[i] ;
 			}
-			return s2;}
+			return list;}
 		public string getPropValues_List() {
-			string s2 = "";
+			string list = "";
 			for (int i=0; i<((object[])rObject.Values).GetLength(0); i++)
 			{
 				if (i > 0) {
-					s2 +="|";
+					list +="|";
 				}
-				s2 += (string)((object[])rObject.Values)[i] ;
+				list += (string)((object[])rObject.Values)[i] ;
 			}
-			return s2;}
+			return list;}
 		public void   setPropKeys_List(string s) { 
 			rObject.Keys = RObject.convertList(s);
 		}

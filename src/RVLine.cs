@@ -9,11 +9,11 @@ using SELTANIA.RReportEvents;
 //////////////////////////////////////////////////////////////////////////////////
 namespace SELTANIA.RReportVB{
 public class RVLine:RVObject{
-    private SELTANIA.RReport.RLine rObjectField;
+    private SELTANIA.RReport.RLine rObject;
     public RVLine() : base(){
-        rObjectField=new SELTANIA.RReport.RLine();
-        rObjectField.name=this.robject.name;
-        robject=rObjectField;
+        rObject=new SELTANIA.RReport.RLine();
+        rObject.name=this.robject.name;
+        robject=rObject;
         drawBorder=false;
         drawName=false;
     }
@@ -22,7 +22,7 @@ public class RVLine:RVObject{
         try{
             updateCM();
             o.WriteLine("COLOR   =" + RVObject.colorTostring(getPropColor()));
-            o.WriteLine("STYLE   =" + rObjectField.Style.getType());
+            o.WriteLine("STYLE   =" + rObject.Style.getType());
             o.WriteLine("SWIDTH  =" + SELTANIA.RReport.Util.ToString(getPropLine_Width()));
             o.WriteLine("DIR     =" + getPropDirection());
         }
@@ -34,10 +34,10 @@ public class RVLine:RVObject{
     internal override void cloneFields(RVObject copy) {
       base.cloneFields(copy);
       RVLine newobj=(RVLine) copy;
-      newobj.rObjectField.Style=new SELTANIA.RReport.RLineStyle(rObjectField.Style.getWidth(),
-                  rObjectField.Style.getColor(),rObjectField.Style.getType());
-      newobj.rObjectField.color=rObjectField.color;
-      newobj.rObjectField.lineDirection=rObjectField.lineDirection;
+      newobj.rObject.Style=new SELTANIA.RReport.RLineStyle(rObject.Style.getWidth(),
+                  rObject.Style.getColor(),rObject.Style.getType());
+      newobj.rObject.color=rObject.color;
+      newobj.rObject.lineDirection=rObject.lineDirection;
     }
     protected override void OnPaintBackground(PaintEventArgs pevent){
     }
@@ -45,38 +45,38 @@ public class RVLine:RVObject{
       Graphics g = e.Graphics;
       g.Clear(this.BackColor);
       updateCM();
-      rObjectField.convertToPixels(area.report.getPropResolution());
-      rObjectField.print(g,0,0,null);
+      rObject.convertToPixels(area.report.getPropResolution());
+      rObject.print(g,0,0,null);
       base.OnPaint(e);
     }
     public Color getPropColor(){
-        return rObjectField.Style.getColor(); 
+        return rObject.Style.getColor(); 
     }
     public void setPropColor(Color c){
-        rObjectField.Style.setColor(c); 
-        rObjectField.color=c;
+        rObject.Style.setColor(c); 
+        rObject.color=c;
     }
     public int getPropStyle(){
-            return rObjectField.Style.getType()-1;
+            return rObject.Style.getType()-1;
     }
     public void setPropStyle(int c){
-         rObjectField.Style.setType(c+1);
+         rObject.Style.setType(c+1);
     }
     public String[] getListStyle(){
         String[] l={"NORMAL", "DASHED", "DOTS"};
         return l;
     }
     public int getPropLine_Width(){
-          return rObjectField.Style.getWidth();
+          return rObject.Style.getWidth();
     }
     public void setPropLine_Width(int d){
-        rObjectField.Style.setWidth(d);
+        rObject.Style.setWidth(d);
     }
     public int getPropDirection(){
-        return rObjectField.lineDirection;
+        return rObject.lineDirection;
     }
     public void setPropDirection(int c){
-        rObjectField.lineDirection=c;
+        rObject.lineDirection=c;
     }
     public String[] getListDirection(){
         String[] l={"USER_DEFINED", "HORIZONTAL", "VERTICAL", "USER_DEFINED2"};

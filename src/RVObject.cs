@@ -197,14 +197,10 @@ namespace SELTANIA.RReportVB
 
 		public void updateCM()
 		{
-			double r = ((double)xpixels) / area.report.getPropResolution();
-			robject.x = r;
-			r = ((double)ypixels) / area.report.getPropResolution();
-			robject.y = r;
-			r = ((double)wpixels) / area.report.getPropResolution();
-			robject.width = r;
-			r = ((double)hpixels) / area.report.getPropResolution();
-			robject.height = r;
+			robject.x = xpixels / area.report.getPropResolution();
+			robject.y = ypixels / area.report.getPropResolution();
+			robject.width = wpixels / area.report.getPropResolution();
+			robject.height = hpixels / area.report.getPropResolution();
 		}
 		protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs pevent)
 		{ 
@@ -221,15 +217,14 @@ namespace SELTANIA.RReportVB
             Location = new Point(x, y);
 			Size = new Size(w, h);
 			if (drawBorder) g.DrawRectangle(Pens.DarkGray, new Rectangle(0, 0, w - 1, h - 1));
-			if (drawName) using (System.Drawing.Font f = new System.Drawing.Font("Arial", 11)) g.DrawString(robject.name, f, Brushes.Black, (float)selectRec, (float)2);
+			if (drawName) using (System.Drawing.Font f = new System.Drawing.Font("Arial", 11)) g.DrawString(robject.name, f, Brushes.Black, selectRec, 2);
 
 			if (selected)
 			{
-				int pixselw = selectRec;
-				g.FillRectangle(Brushes.Black, new Rectangle(0, 0, pixselw, pixselw));
-				g.FillRectangle(Brushes.Black, new Rectangle(w - pixselw, 0, pixselw, pixselw));
-				g.FillRectangle(Brushes.Black, new Rectangle(0, h - pixselw, pixselw, pixselw));
-				g.FillRectangle(Brushes.Black, new Rectangle(w - pixselw, h - pixselw, pixselw, pixselw));
+				g.FillRectangle(Brushes.Black, new Rectangle(0, 0, selectRec, selectRec));
+				g.FillRectangle(Brushes.Black, new Rectangle(w - selectRec, 0, selectRec, selectRec));
+				g.FillRectangle(Brushes.Black, new Rectangle(0, h - selectRec, selectRec, selectRec));
+				g.FillRectangle(Brushes.Black, new Rectangle(w - selectRec, h - selectRec, selectRec, selectRec));
 			}
 		}
 

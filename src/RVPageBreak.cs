@@ -8,11 +8,11 @@ using SELTANIA.RReportEvents;
 
 namespace SELTANIA.RReportVB{
 public class RVPageBreak:RVObject{
-    private SELTANIA.RReport.RPageBreak rObjectField;
+    private SELTANIA.RReport.RPageBreak rObject;
     public RVPageBreak() : base(){
-        rObjectField=new SELTANIA.RReport.RPageBreak();
-        rObjectField.name=this.robject.name;
-        robject=rObjectField;
+        rObject=new SELTANIA.RReport.RPageBreak();
+        rObject.name=this.robject.name;
+        robject=rObject;
         wpixels=20;
         hpixels=20;
         drawBorder=false;

@@ -9,11 +9,11 @@ using SELTANIA.RReportEvents;
 //////////////////////////////////////////////////////////////////////////////////
 namespace SELTANIA.RReportVB{
 public class RVPicture:RVObject{
-    private SELTANIA.RReport.RPicture rObjectField;
+    private SELTANIA.RReport.RPicture rObject;
     public RVPicture() : base(){
-        rObjectField=new SELTANIA.RReport.RPicture();
-        rObjectField.name=this.robject.name;
-        robject=rObjectField;
+        rObject=new SELTANIA.RReport.RPicture();
+        rObject.name=this.robject.name;
+        robject=rObject;
         drawBorder=true;
         drawName=false;
     }
@@ -21,10 +21,10 @@ public class RVPicture:RVObject{
         base.export(o);
         try{
             updateCM();
-            if(rObjectField.currentImage.getLoaded())
-            o.WriteLine("VALUE   =" +  rObjectField.currentImage.getUrlLocation() );
-            o.WriteLine("HTMLI   =" +  rObjectField.ImageHTMLAddress );
-            if(rObjectField.scale)o.WriteLine("SCALE   =1");
+            if(rObject.currentImage.getLoaded())
+            o.WriteLine("VALUE   =" +  rObject.currentImage.getUrlLocation() );
+            o.WriteLine("HTMLI   =" +  rObject.ImageHTMLAddress );
+            if(rObject.scale)o.WriteLine("SCALE   =1");
             else o.WriteLine("SCALE   =0");
         }
         catch(Exception e){
@@ -35,11 +35,11 @@ public class RVPicture:RVObject{
     internal override void cloneFields(RVObject copy) {
       base.cloneFields(copy);
       RVPicture newobj=(RVPicture) copy;
-      newobj.rObjectField.setdefaultValue(rObjectField.getdefaultValue());
-      newobj.rObjectField.currentImage=new SELTANIA.RReport.RImageFile("");
-      newobj.rObjectField.currentImage.setImage(rObjectField.currentImage.getName(),rObjectField.currentImage.getImage());
-      newobj.rObjectField.ImageHTMLAddress=rObjectField.ImageHTMLAddress;
-      newobj.rObjectField.scale=rObjectField.scale;
+      newobj.rObject.setdefaultValue(rObject.getdefaultValue());
+      newobj.rObject.currentImage=new SELTANIA.RReport.RImageFile("");
+      newobj.rObject.currentImage.setImage(rObject.currentImage.getName(),rObject.currentImage.getImage());
+      newobj.rObject.ImageHTMLAddress=rObject.ImageHTMLAddress;
+      newobj.rObject.scale=rObject.scale;
     }
     protected override void OnPaintBackground(PaintEventArgs pevent){
     }
@@ -48,34 +48,34 @@ public class RVPicture:RVObject{
       g.Clear(this.BackColor);
       
       drawName=false;
-      if(rObjectField.getdefaultValue()==null)drawName=true;
+      if(rObject.getdefaultValue()==null)drawName=true;
       
       updateCM();
-      rObjectField.convertToPixels(area.report.getPropResolution());
-      rObjectField.print(g,0,0,null);
+      rObject.convertToPixels(area.report.getPropResolution());
+      rObject.print(g,0,0,null);
       base.OnPaint(e);
     }
     public SELTANIA.RReport.RImageFile getPropImage(){
-         return rObjectField.currentImage; 
+         return rObject.currentImage; 
     }
      public void setPropImage(SELTANIA.RReport.RImageFile i){
          if(!i.getLoaded())i.loadImage();
-         rObjectField.currentImage =i; 
-         if(rObjectField.currentImage.getLoaded()){robject.setdefaultValue(rObjectField.currentImage.getImage());
+         rObject.currentImage =i; 
+         if(rObject.currentImage.getLoaded()){robject.setdefaultValue(rObject.currentImage.getImage());
             if(getPropHTML_image().Length==0)setPropHTML_image(i.getUrlLocation());
          }
     }
     public string getPropHTML_image(){
-        return rObjectField.ImageHTMLAddress;
+        return rObject.ImageHTMLAddress;
     }
     public  void setPropHTML_image(string s){
-        rObjectField.ImageHTMLAddress=s;
+        rObject.ImageHTMLAddress=s;
     }
     public bool getPropScale_to_fit(){
-         return rObjectField.scale; 
+         return rObject.scale; 
     }
     public  void setPropScale_to_fit(bool s){
-         rObjectField.scale=s;
+         rObject.scale=s;
     }
 }
 }

@@ -9,11 +9,11 @@ using SELTANIA.RReportEvents;
 //////////////////////////////////////////////////////////////////////////////////
 namespace SELTANIA.RReportVB{
 public class RVRectangle:RVObject{
-    private SELTANIA.RReport.RRectangle rObjectField;
+    private SELTANIA.RReport.RRectangle rObject;
     public RVRectangle() : base(){
-        rObjectField=new SELTANIA.RReport.RRectangle();
-        rObjectField.name=this.robject.name;
-        robject=rObjectField;
+        rObject=new SELTANIA.RReport.RRectangle();
+        rObject.name=this.robject.name;
+        robject=rObject;
         drawBorder=false;
         drawName=false;
     }
@@ -23,7 +23,7 @@ public class RVRectangle:RVObject{
             updateCM();
             o.WriteLine("FCOLOR  =" + RVObject.colorTostring(getPropFill_Color()));
             o.WriteLine("COLOR   =" + RVObject.colorTostring(getPropColor()));
-            o.WriteLine("STYLE   =" + rObjectField.Style.getType());
+            o.WriteLine("STYLE   =" + rObject.Style.getType());
             o.WriteLine("SWIDTH  =" + SELTANIA.RReport.Util.ToString(getPropLine_Width()));
             String b="";
             if(getPropFill())b="1";else b="0";
@@ -37,11 +37,11 @@ public class RVRectangle:RVObject{
     internal override void cloneFields(RVObject copy) {
       base.cloneFields(copy);
       RVRectangle newobj=(RVRectangle) copy;
-      newobj.rObjectField.fill=rObjectField.fill;
-      newobj.rObjectField.fillColor=rObjectField.fillColor;
-      newobj.rObjectField.color=rObjectField.color;
-      newobj.rObjectField.Style=new SELTANIA.RReport.RLineStyle(rObjectField.Style.getWidth(),
-                  rObjectField.Style.getColor(),rObjectField.Style.getType());
+      newobj.rObject.fill=rObject.fill;
+      newobj.rObject.fillColor=rObject.fillColor;
+      newobj.rObject.color=rObject.color;
+      newobj.rObject.Style=new SELTANIA.RReport.RLineStyle(rObject.Style.getWidth(),
+                  rObject.Style.getColor(),rObject.Style.getType());
     }
     protected override void OnPaintBackground(PaintEventArgs pevent){
     }
@@ -49,44 +49,44 @@ public class RVRectangle:RVObject{
       Graphics g = e.Graphics;
       g.Clear(this.BackColor);
       updateCM();
-      rObjectField.convertToPixels(area.report.getPropResolution());
-      rObjectField.print(g,0,0,null);
+      rObject.convertToPixels(area.report.getPropResolution());
+      rObject.print(g,0,0,null);
       base.OnPaint(e);
     }
     public Color getPropFill_Color(){
-        return rObjectField.fillColor; 
+        return rObject.fillColor; 
     }
     public void setPropFill_Color(Color c){
-        rObjectField.fillColor=c;
+        rObject.fillColor=c;
     }
     public Color getPropColor(){
-        return rObjectField.Style.getColor(); 
+        return rObject.Style.getColor(); 
     }
     public void setPropColor(Color c){
-        rObjectField.Style.setColor(c); 
-        rObjectField.color=c;
+        rObject.Style.setColor(c); 
+        rObject.color=c;
     }
     public int getPropStyle(){
-            return rObjectField.Style.getType()-1;
+            return rObject.Style.getType()-1;
     }
     public void setPropStyle(int c){
-         rObjectField.Style.setType(c+1);
+         rObject.Style.setType(c+1);
     }
     public String[] getListStyle(){
         String[] l={"NORMAL", "DASHED", "DOTS"};
         return l;
     }
     public int getPropLine_Width(){
-          return rObjectField.Style.getWidth();
+          return rObject.Style.getWidth();
     }
     public void setPropLine_Width(int d){
-        rObjectField.Style.setWidth(d);
+        rObject.Style.setWidth(d);
     }
     public bool getPropFill(){
-        return rObjectField.fill;
+        return rObject.fill;
     }
     public void setPropFill(bool b){
-        rObjectField.fill=b;
+        rObject.fill=b;
     }
     
 }

@@ -886,10 +886,10 @@ namespace SELTANIA.RReportVB
 			
 			for (int i=0; i<areas.size(); i++)
 			{
-				RVAreaPanel rap2 = (RVAreaPanel) areas.elementAt(i);
+				RVAreaPanel other = (RVAreaPanel) areas.elementAt(i);
 				
-				if (rap2 != rap)
-						rap2.setSelected(false);
+				if (other != rap)
+						other.setSelected(false);
 				
 			}
 		}
@@ -903,18 +903,18 @@ namespace SELTANIA.RReportVB
 			
 			for (int i=0; i<areas.size(); i++)
 			{
-				RVAreaPanel rap2 = (RVAreaPanel) areas.elementAt(i);
+				RVAreaPanel other = (RVAreaPanel) areas.elementAt(i);
 				
-				if (rap2 != rap)
+				if (other != rap)
 				{
-					if (rap2.getPropDB_super_area().CompareTo(oldN) == 0)
-						rap2.setPropDB_super_area(n);
-					if (rap2.getPropHeader_area().CompareTo(oldN) == 0)
-						rap2.setPropHeader_area(n);
-					if (rap2.getPropGroup_header().CompareTo(oldN) == 0)
-						rap2.setPropGroup_header(n);
-					if (rap2.getPropGroup_footer().CompareTo(oldN) == 0)
-						rap2.setPropGroup_footer(n);
+					if (other.getPropDB_super_area().CompareTo(oldN) == 0)
+						other.setPropDB_super_area(n);
+					if (other.getPropHeader_area().CompareTo(oldN) == 0)
+						other.setPropHeader_area(n);
+					if (other.getPropGroup_header().CompareTo(oldN) == 0)
+						other.setPropGroup_header(n);
+					if (other.getPropGroup_footer().CompareTo(oldN) == 0)
+						other.setPropGroup_footer(n);
 				}
 			}
 		}
@@ -926,10 +926,10 @@ namespace SELTANIA.RReportVB
 
 			for (int i=0; i<areas.size(); i++)
 			{
-				RVAreaPanel rap2 = (RVAreaPanel) areas.elementAt(i);
+				RVAreaPanel rap = (RVAreaPanel) areas.elementAt(i);
 				
-				if (rap2.getPropGroup_footer().CompareTo(headerOrFooter) == 0) return rap2;
-				if (rap2.getPropGroup_header().CompareTo(headerOrFooter) == 0) return rap2;
+				if (rap.getPropGroup_footer().CompareTo(headerOrFooter) == 0) return rap;
+				if (rap.getPropGroup_header().CompareTo(headerOrFooter) == 0) return rap;
 			}
 			return null;
 		}
@@ -941,9 +941,9 @@ namespace SELTANIA.RReportVB
 
 			for (int i=0; i<areas.size(); i++)
 			{
-				RVAreaPanel rap2 = (RVAreaPanel) areas.elementAt(i);
+				RVAreaPanel rap = (RVAreaPanel) areas.elementAt(i);
 				
-				if (rap2.getPropName().CompareTo(n) == 0) return rap2;
+				if (rap.getPropName().CompareTo(n) == 0) return rap;
 			}
 			return null;
 		}

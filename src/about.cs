@@ -12,18 +12,18 @@ using SELTANIA.RChart;
 
 namespace SELTANIA.RReportVB {
 	class about : Form {
-		Panel Panel1 = new Panel();
-		Label Label1 = new Label();
-		Label Label2 = new Label();
-		Label Label3 = new Label();
-		Button Button1 = new Button();
-		Label Label4 = new Label();
-		Label Label5 = new Label();
+		Panel infoPanel = new Panel();
+		Label titleLabel = new Label();
+		Label rightsLabel = new Label();
+		Label copyrightLabel = new Label();
+		Button btnOK = new Button();
+		Label webLabel = new Label();
+		Label emailLabel = new Label();
 
 		public about() {
 			Init();
 			this.Size = new Size(330, 240);
-			this.Button1.Click += new EventHandler(this.buttonCLicked);
+			this.btnOK.Click += new EventHandler(this.buttonClicked);
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.ControlBox = false;
 		}
@@ -31,68 +31,68 @@ namespace SELTANIA.RReportVB {
 		void Init() {
 			this.SuspendLayout();
 
-			// Panel1
-			this.Panel1.BorderStyle = BorderStyle.Fixed3D;
-			this.Panel1.Size = new Size(308, 155);
-			this.Panel1.Location = new Point(7, 10);
+			// infoPanel
+			this.infoPanel.BorderStyle = BorderStyle.Fixed3D;
+			this.infoPanel.Size = new Size(308, 155);
+			this.infoPanel.Location = new Point(7, 10);
 
-            // Label1
-			this.Label1.Font = new Font(new FontFamily("Arial"), 14, FontStyle.Bold);
-			this.Label1.ForeColor = Color.FromArgb(255, 0, 110, 190);
-			this.Label1.Text = "RReport Visual Builder 1.0 for .NET";
-			this.Label1.Size = new Size(294, 40);
-			this.Label1.Location = new Point(9, 3);
+            // titleLabel
+			this.titleLabel.Font = new Font(new FontFamily("Arial"), 14, FontStyle.Bold);
+			this.titleLabel.ForeColor = Color.FromArgb(255, 0, 110, 190);
+			this.titleLabel.Text = "RReport Visual Builder 1.0 for .NET";
+			this.titleLabel.Size = new Size(294, 40);
+			this.titleLabel.Location = new Point(9, 3);
 
-			// Label2
-			this.Label2.Font = new Font(new FontFamily("Arial"), 12);
-			this.Label2.ForeColor = Color.FromArgb(255, 0, 110, 190);
-			this.Label2.Text = "All rights reserved. ";
-			this.Label2.Size = new Size(294, 25);
-			this.Label2.Location = new Point(11,70);
+			// rightsLabel
+			this.rightsLabel.Font = new Font(new FontFamily("Arial"), 12);
+			this.rightsLabel.ForeColor = Color.FromArgb(255, 0, 110, 190);
+			this.rightsLabel.Text = "All rights reserved. ";
+			this.rightsLabel.Size = new Size(294, 25);
+			this.rightsLabel.Location = new Point(11,70);
 			
-			// Label3
-			this.Label3.Size = new Size(294, 25);
-			this.Label3.Location = new Point(10, 50);
-			this.Label3.Text  = "Copyright (c) 2003. SELTANIA Components";
-			this.Label3.Font = new Font(new FontFamily("Arial"), 12);
-			this.Label3.ForeColor = Color.FromArgb(255, 0, 110, 190);
+			// copyrightLabel
+			this.copyrightLabel.Size = new Size(294, 25);
+			this.copyrightLabel.Location = new Point(10, 50);
+			this.copyrightLabel.Text  = "Copyright (c) 2003. SELTANIA Components";
+			this.copyrightLabel.Font = new Font(new FontFamily("Arial"), 12);
+			this.copyrightLabel.ForeColor = Color.FromArgb(255, 0, 110, 190);
 
 			// About box
 			this.Text = "About RReport Visual Builder for .NET";
 
-			// Button1
-			this.Button1.Text = "OK";
-			this.Button1.Size = new Size(70, 27);
-			this.Button1.Location = new Point(125, 172);
+			// btnOK
+			this.btnOK.Text = "OK";
+			this.btnOK.Size = new Size(70, 27);
+			this.btnOK.Location = new Point(125, 172);
 			
-			// Label4
-			this.Label4.Size = new Size(294, 17);
-			this.Label4.Location = new Point(11, 99);
-			this.Label4.Text  = "web: http://www.vendor.example";
-			this.Label4.Font = new Font(new FontFamily("Arial"), 10);
-			this.Label4.ForeColor = Color.Black;
+			// webLabel
+			this.webLabel.Size = new Size(294, 17);
+			this.webLabel.Location = new Point(11, 99);
+			this.webLabel.Text  = "web: http://www.vendor.example";
+			this.webLabel.Font = new Font(new FontFamily("Arial"), 10);
+			this.webLabel.ForeColor = Color.Black;
 
-			// Label5
-			this.Label5.Font = new Font(new FontFamily("Arial"), 10);
-			this.Label5.Text = "email: info@vendor.example";
-			this.Label5.Size = new Size(294, 17);
-			this.Label5.Location = new Point(12, 121);
-			this.Label5.ForeColor = Color.Black;
+			// emailLabel
+			this.emailLabel.Font = new Font(new FontFamily("Arial"), 10);
+			this.emailLabel.Text = "email: info@vendor.example";
+			this.emailLabel.Size = new Size(294, 17);
+			this.emailLabel.Location = new Point(12, 121);
+			this.emailLabel.ForeColor = Color.Black;
 
 			// form (overall)
-			this.Controls.Add(this.Panel1);
-			this.Panel1.Controls.Add(this.Label1);
-			this.Panel1.Controls.Add(this.Label2);
-			this.Panel1.Controls.Add(this.Label3);
-			this.Controls.Add(this.Button1);
-			this.Panel1.Controls.Add(this.Label5);
-			this.Panel1.Controls.Add(this.Label4);
+			this.Controls.Add(this.infoPanel);
+			this.infoPanel.Controls.Add(this.titleLabel);
+			this.infoPanel.Controls.Add(this.rightsLabel);
+			this.infoPanel.Controls.Add(this.copyrightLabel);
+			this.Controls.Add(this.btnOK);
+			this.infoPanel.Controls.Add(this.emailLabel);
+			this.infoPanel.Controls.Add(this.webLabel);
 
 			this.ResumeLayout(false);
             
 		}
 
-		public void buttonCLicked(Object sender, EventArgs e) {
+		public void buttonClicked(Object sender, EventArgs e) {
 			
 			this.Close(); // Hide leaves the main window disabled on Mono
 		}

@@ -25,7 +25,7 @@ static class Ui
 				if (f.GetType().Name == "about" && f.Visible)
 				{
 					messages.Add(f.Text);
-					((Button) field(f, "Button1")).PerformClick();
+					((Button) field(f, "btnOK")).PerformClick();
 					return;
 				}
 				if (f is PrintPreviewDialog && f.Visible)
