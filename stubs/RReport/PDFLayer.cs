@@ -137,10 +137,10 @@ namespace SELTANIA.RReport
 				fs.Write(t, 0, t.Length);
 			}
 			long xref = fs.Position;
-			StringBuilder x2 = new StringBuilder("xref\n0 " + (objs.Count + 1) + "\n0000000000 65535 f \n");
-			foreach (long o in offsets) x2.Append(o.ToString("0000000000") + " 00000 n \n");
-			x2.Append("trailer\n<< /Size " + (objs.Count + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
-			t = latin1.GetBytes(x2.ToString());
+			StringBuilder xrefTable = new StringBuilder("xref\n0 " + (objs.Count + 1) + "\n0000000000 65535 f \n");
+			foreach (long o in offsets) xrefTable.Append(o.ToString("0000000000") + " 00000 n \n");
+			xrefTable.Append("trailer\n<< /Size " + (objs.Count + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
+			t = latin1.GetBytes(xrefTable.ToString());
 			fs.Write(t, 0, t.Length);
 			fs.Close();
 		}
